@@ -1,0 +1,196 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+ /**
+ * This class call xml parsing functionality on android
+ * This class will be singleton and one instance is required to call it any where.
+ */
+    public class XmlParser : MonoBehaviour
+  {
+    public static XmlParser mInstanceForLangTranslator;
+    public delegate void XmlParsingComlete (ArrayList aTagARray, ArrayList aElementArray);
+    public delegate void XmlParsingFailed ();
+
+    /// <summary>
+    /// notify when parsing is complete
+    /// </summary>
+    public event XmlParsingComlete mParsingEvent;
+
+    /// <summary>
+    /// notify when parsing failed
+    /// </summary>
+    public event XmlParsingFailed mParsingFailed;
+
+    public static AndroidJavaClass jc;
+    private static AndroidJavaObject jo;
+ 
+    /// <summary>
+    /// reference of singleton object
+    /// </summary>
+    public static XmlParser mInstance = null;
+    private ArrayList GetTagArray ()
+		    {
+        //create empty array
+        ArrayList tempArrayList = new ArrayList ();
+ 
+        //create android class object and call method
+        AndroidJavaClass activityClass = new AndroidJavaClass ("com.outsource.alerthandler.UtilityHandler");
+		AndroidJavaObject UnityActivity = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaObject x = UnityActivity.Call<AndroidJavaObject> ("getTagArray");
+ 
+        //check valid value
+        if (x.GetRawObject ().ToInt32 () != 0) {
+ 
+            //convert array of type string[]
+            string[] tempArray = AndroidJNIHelper.ConvertFromJNIArray<string[]> (x.GetRawObject ());
+ 
+            //pupulate to fetch data
+            foreach (string element in tempArray) {
+                tempArrayList.Add (element);
+            }
+ 
+        }
+ 
+        //delete reference
+        x.Dispose ();
+ 
+        //dispose context
+        activityClass.Dispose ();
+ 
+        //return array
+        return tempArrayList;
+    }
+ 
+    private ArrayList GetValueArray ()
+    {
+ 
+        //create empty array
+        ArrayList tempArrayList = new ArrayList ();
+ 
+        //create android class object and call method
+        AndroidJavaClass activityClass = new AndroidJavaClass ("com.outsource.alerthandler.UtilityHandler");
+		AndroidJavaObject UnityActivity = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaObject x = UnityActivity.Call<AndroidJavaObject> ("getValueArray");
+ 
+        //check valid value
+        if (x.GetRawObject ().ToInt32 () != 0) {
+ 
+            //convert array of type string[]
+            string[] tempArray = AndroidJNIHelper.ConvertFromJNIArray<string[]> (x.GetRawObject ());
+ 
+            //pupulate to fetch data
+            foreach (string element in tempArray) {
+                tempArrayList.Add (element);
+            }
+ 
+        }
+ 
+        //delete reference
+        x.Dispose ();
+ 
+        //dispose context
+        activityClass.Dispose ();
+ 
+        //return array
+        return tempArrayList;
+    }
+
+    /// <summary>
+    /// get method of singleton object
+    /// </summary>
+    public static XmlParser GetInstance ()
+    {
+        if (object.Equals (mInstance, null)) {
+            mInstance = new XmlParser();
+            jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject UnityActivity = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+            UnityActivity.CallStatic("SetInstance",jo);
+        }
+
+        return mInstance;
+	 	
+	}
+
+
+			
+    public static XmlParser GetInstanceForXmlLocalization ()
+    {
+        if (object.Equals (mInstanceForLangTranslator, null)) {
+            mInstanceForLangTranslator = new XmlParser();
+            jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            AndroidJavaObject UnityActivity = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+            UnityActivity.CallStatic("SetInstance",jo);
+        }
+ 
+        return mInstanceForLangTranslator;
+	 	
+	}
+
+
+    /// <summary>
+    /// Parse xml from url
+    /// </summary>
+    public void startParsing (string aUrl)
+    {
+     
+	 
+        AndroidJavaObject UnityActivity = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
+        jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        UnityActivity.Call ("FetchXmlAndParse", aUrl, jo, new XMlParsingCallback (), false);
+       
+    }
+
+    /// <summary>
+    /// Parse xml
+    /// </summary>
+    public void startParsingFromData (string aData)
+    {
+        AndroidJavaObject UnityActivity = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
+        jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+		UnityActivity.Call ("FetchXmlAndParseFromString",aData, jo, new XMlParsingCallback1 (), false);
+       
+    
+	}
+
+    private class XMlParsingCallback : AndroidJavaProxy
+    {
+  
+        public XMlParsingCallback () : base ("com.outsource.alerthandler.IXmlParsingCompleted")
+        {
+			
+        }
+    
+        public void completed ()
+        {
+            XmlParser.GetInstance ().mParsingEvent (XmlParser.GetInstance().GetTagArray (), XmlParser.GetInstance().GetValueArray ());
+        }
+ 
+        public void failedToLoad ()
+        {
+            XmlParser.GetInstance ().mParsingFailed ();
+
+        }
+    }
+    private class XMlParsingCallback1 : AndroidJavaProxy
+    {
+  
+        public XMlParsingCallback1 () : base ("com.outsource.alerthandler.IXmlParsingCompleted")
+        {
+			
+        }
+    
+        public void completed ()
+        {
+            XmlParser.GetInstanceForXmlLocalization ().mParsingEvent (XmlParser.GetInstance().GetTagArray (), XmlParser.GetInstance().GetValueArray ());
+        }
+ 
+        public void failedToLoad ()
+        {
+             XmlParser.GetInstanceForXmlLocalization ().mParsingFailed ();
+        }
+    }
+
+}
