@@ -32,7 +32,8 @@ public class GameModel : MonoBehaviour {
 		GameStateStanding,
 		GameStatePlaying,
 		GameStatePaused,
-		GameStateGameOver
+		GameStateGameOver,
+		InGame
 	};
 	
 	public static	GameState _GameState = GameState.GameStateStanding;

@@ -1,0 +1,5 @@
+/// <summary>
+/// Type of ZneGifLoader's animation field.
+/// </summary>
+public class zneGifAnimation {
+}
