@@ -38,6 +38,18 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		mElnonorExitHandler = this;
+        // Set while the dialog is still active, as Find skips it once hidden.
+        GameObject obj1 = GameObject.Find("startExitDlgImage");
+        Image img = obj1.GetComponent<Image>();
+        
+        // The image matches the mode: "sound" for the start dialog, "exit" once the start dialog
+        // has been answered.
+        Texture2D tx = Resources.Load("ElnonorLandscape/sound", typeof(Texture2D)) as Texture2D;
+        if (mIsStartAdsShown == false)
+        {
+            tx = Resources.Load("ElnonorLandscape/exit", typeof(Texture2D)) as Texture2D;
+        }
+        img.sprite = Sprite.Create(tx, new Rect(0,0,tx.width,tx.height), new Vector2(0.5f, 0.5f));
 		// The dialog reference is static, so only the first Start in the app shows the start
 		// dialog. Later Starts, for example after a scene reload, hide it.
 		if(mEntryExitDialog==null){
@@ -50,18 +62,6 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 				mStartExitEventHandler(EStartExitDialogEvents.EDialogExit);
 			mEntryExitDialog.SetActive(false);	
 		}
-
-        GameObject obj1 = GameObject.Find("startExitDlgImage");
-        Image img = obj1.GetComponent<Image>();
-        
-        // The image matches the mode: "sound" for the start dialog, "exit" once the start dialog
-        // has been answered.
-        Texture2D tx = Resources.Load("ElnonorLandscape/sound", typeof(Texture2D)) as Texture2D;
-        if (mIsStartAdsShown == false)
-        {
-            tx = Resources.Load("ElnonorLandscape/exit", typeof(Texture2D)) as Texture2D;
-        }
-        img.sprite = Sprite.Create(tx, new Rect(0,0,tx.width,tx.height), new Vector2(0.5f, 0.5f));
 
     }
 
@@ -124,10 +124,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
         {
                 textOrig = Resources.Load("ElnonorLandscape/ads", typeof(Texture2D)) as Texture2D;
         }
-        else
-        {
             img.sprite= Sprite.Create(textOrig, new Rect(0, 0, textOrig.width, textOrig.height), new Vector2(0.5f, 0.5f)); 
-        }
 		mTextureLoader.mTextureLoadEvent+=TextureLoaded;
 
 	}
