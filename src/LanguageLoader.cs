@@ -14,6 +14,7 @@ public class LanguageLoader : MonoBehaviour {
 	    // effect for the whole game.
 	    DontDestroyOnLoad(gameObject);
 		LoadTagArray ();
+		LoadInternationalizationLanguage2 ();
 	}
 	
 
