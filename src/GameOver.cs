@@ -342,7 +342,6 @@ public class GameOver : MonoBehaviour
         {
             string respones = www.text;
             
-            _isFlagGet = false;
             GetFlagTextureFromServer(respones);
         }
         else
@@ -477,11 +476,11 @@ public class GameOver : MonoBehaviour
     }
     public String maxString12(String str)
     {
-        // Longer strings keep their first 13 characters and get "..", so a 20-character name shows
-        // as 15 characters.
+        // Longer strings keep their first 12 characters and get "..", so a 20-character name shows
+        // as 14 characters.
         if (str.Length > 12)
         {
-            return str.Substring(0, 13) + "..";
+            return str.Substring(0, 12) + "..";
         }
         else
         {

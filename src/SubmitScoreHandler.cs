@@ -177,7 +177,9 @@ public class SubmitScoreHandler : MonoBehaviour
 
     public void handleDialogButtons(bool aPostiveOrNegative)
     {
-        _mSumbitScoreExitEvent();
+        if(_mSumbitScoreExitEvent!=null){
+            _mSumbitScoreExitEvent();
+        }
     }
 
 

@@ -22,6 +22,8 @@ public class StubServers
 	TcpListener mListener;
 
 	public int Port { get; private set; }
+	/// <summary>The path and query of each request served, in order.</summary>
+	public List<string> Requests = new List<string>();
 
 	public StubServers(string dataFolder = null)
 	{
@@ -82,7 +84,10 @@ public class StubServers
 			byte[] body;
 			string type;
 			lock (mScores)
+			{
+				Requests.Add(uri.PathAndQuery);
 				body = Answer(uri, out type);
+			}
 			if (body == null)
 			{
 				status = 404;
