@@ -146,9 +146,9 @@ public class PathSelection : MonoBehaviour
     {
 
         ELNONOR_PromotionHandler.CheckUnlockStatus();
-        // The "file3" promotion button is linked to car slot 4 and "file4" to slot 6 in _mLockCar,
-        // not to a route slot.
-        if (CheckUnlockVisibility.isUnlockVisible && PlayerPrefs.GetInt("file3", 0) != 1 && GameModel._mLockCar[4] != 1)
+        // The "file3" promotion button belongs to route 3 and "file4" to route 6; each hides once
+        // its promotion is done or that route is unlocked.
+        if (CheckUnlockVisibility.isUnlockVisible && PlayerPrefs.GetInt("file3", 0) != 1 && GameModel._mLockPath[3] != 1)
         {
             FreeUnlock.image.enabled = true;
         }
@@ -157,7 +157,7 @@ public class PathSelection : MonoBehaviour
             FreeUnlock.image.enabled = false;
         }
 
-        if (CheckUnlockVisibility.isUnlockVisible && PlayerPrefs.GetInt("file4", 0) != 1 && GameModel._mLockCar[6] != 1)
+        if (CheckUnlockVisibility.isUnlockVisible && PlayerPrefs.GetInt("file4", 0) != 1 && GameModel._mLockPath[6] != 1)
         {
             FreeUnlock1.image.enabled = true;
         }

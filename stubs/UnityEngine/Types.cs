@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -79,7 +80,11 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Engine.Print("log: " + message); }
+		public static void Log(object message)
+		{
+			string text = "" + message;
+			Engine.Print("log: " + (text.Any(char.IsControl) && text.Contains('\0') ? "(" + text.Length + " characters of binary data)" : text));
+		}
 	}
 
 	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4 }
