@@ -156,7 +156,7 @@ public class ZneGifLoader : MonoBehaviour
             {
                 if (PlayerPrefs.GetInt("lastScene", -1) == -1)
                 {
-                    mSelectedIndex = -1;
+                    mSelectedIndex = 0;
                     PlayerPrefs.SetInt("lastScene", 0);
                 }
                 else

@@ -92,6 +92,7 @@ public static class Scenes
 
 		GameObject menuObject = New("MainMenu");
 		menuObject.AddComponent<BannerAddImp>();
+		menuObject.AddComponent<MainMenuButtonHandler>();
 		Mainmenu menu = menuObject.AddComponent<Mainmenu>();
 		Engine.SetField(Music("MainMenuAudioPlayer", "engine_idle").gameObject.AddComponent<MainMenuAudioPlayer>(), "_mClips", new[] { Clip("engine_idle"), Clip("engine_start") });
 		Engine.SetField(Music("MainMenuAudioPlayer1", "menu_music").gameObject.AddComponent<MainMenuAudioPlayer>(), "_mClips", new[] { Clip("menu_music") });

@@ -145,6 +145,7 @@ namespace UnityEngine
 		public struct Drawn
 		{
 			public Rect rect;
+			public Texture image;
 			public string texture;
 			public string text;
 			public Color color;
@@ -165,7 +166,7 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image)
 		{
 			if (image == null) throw new ArgumentNullException(nameof(image));
-			Frame.Add(new Drawn { rect = position, texture = string.IsNullOrEmpty(image.name) ? "(" + image.width + "x" + image.height + ")" : image.name, color = color });
+			Frame.Add(new Drawn { rect = position, image = image, texture = string.IsNullOrEmpty(image.name) ? "(" + image.width + "x" + image.height + ")" : image.name, color = color });
 		}
 
 		public static void Label(Rect position, string text, GUIStyle style) { Frame.Add(new Drawn { rect = position, text = text, color = color }); }
