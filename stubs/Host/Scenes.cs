@@ -275,6 +275,9 @@ public static class Scenes
 
 		GameObject submit = New("SubmitScoreDlg");
 		SubmitScoreHandler handler = submit.AddComponent<SubmitScoreHandler>();
+		New("SubmitScoreDlgID", submit);
+		foreach (string label in new[] { "title_submit_score", "Placeholder_playerName", "placeholder_country_name", "submit_score", "cancel_score" })
+			Label(label, submit);
 		New("PlayerNameField", submit).AddComponent<InputField>();
 		New("CountryNameField", submit).AddComponent<InputField>();
 		Button("SubmitButton", submit, () => handler.buttonClicked(1));
