@@ -95,9 +95,4 @@ public abstract class GameTest : IDisposable
 	protected IEnumerable<string> Drawn() { return GUI.Frame.Select(d => d.ToString()); }
 
 	protected void NothingThrown() { Assert.Empty(Engine.Exceptions); }
-
-	protected static T Field<T>(object target, string name)
-	{
-		return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-	}
 }

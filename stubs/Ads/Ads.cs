@@ -35,11 +35,8 @@ public class GoogleBanner
 
 public class BannerAddImp : MonoBehaviour
 {
-	public bool mIsShowing;
-
 	public void SetXAndY(bool aShow, int aX, int aY, bool aIsTop)
 	{
-		mIsShowing = aShow;
 	}
 }
 

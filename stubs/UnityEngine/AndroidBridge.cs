@@ -107,8 +107,7 @@ namespace UnityEngine
 
 	public class AndroidJavaProxy
 	{
-		public readonly string javaInterface;
-		public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
+		public AndroidJavaProxy(string javaInterface) { }
 
 		/// <summary>What the Java side calls: the method of that name, with those arguments.</summary>
 		public virtual object Invoke(string methodName, params object[] args)

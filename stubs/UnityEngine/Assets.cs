@@ -8,7 +8,7 @@ using StbImageSharp;
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB32 = 5, RGBA32 = 4 }
+	public enum TextureFormat { ARGB32 = 5 }
 
 	public class Texture : Object
 	{
@@ -36,12 +36,12 @@ namespace UnityEngine
 		public Color GetPixel(int x, int y) { return mPixels[Index(x, y)]; }
 		public void Apply() { }
 
-		/// <summary>Decodes PNG or JPG data into this texture; false, and no change, when it is no image.</summary>
-		internal bool LoadImage(byte[] data)
+		/// <summary>Decodes PNG or JPG data into this texture; no change when it is no image.</summary>
+		internal void LoadImage(byte[] data)
 		{
 			ImageResult img;
 			try { img = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha); }
-			catch (Exception) { return false; }
+			catch (Exception) { return; }
 			width = img.Width;
 			height = img.Height;
 			mPixels = new Color[width * height];
@@ -51,18 +51,16 @@ namespace UnityEngine
 					int i = ((height - 1 - y) * width + x) * 4;
 					mPixels[y * width + x] = new Color(img.Data[i] / 255f, img.Data[i + 1] / 255f, img.Data[i + 2] / 255f, img.Data[i + 3] / 255f);
 				}
-			return true;
 		}
 	}
 
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			if (texture == null) throw new ArgumentNullException(nameof(texture));
-			return new Sprite { texture = texture, rect = rect, name = texture.name };
+			return new Sprite { texture = texture, name = texture.name };
 		}
 	}
 
@@ -190,8 +188,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public double time;
-		public void SetTime(double time) { this.time = time; }
+		public void SetTime(double time) { }
 	}
 
 	public class AudioClip : Object { }

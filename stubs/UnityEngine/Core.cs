@@ -110,7 +110,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return mComponents.OfType<T>().FirstOrDefault(); }
-		public Component GetComponent(Type type) { return mComponents.FirstOrDefault(type.IsInstanceOfType); }
 		public T[] GetComponents<T>() { return mComponents.OfType<T>().ToArray(); }
 
 		internal IEnumerable<GameObject> SelfAndDescendants()
@@ -177,7 +176,6 @@ namespace UnityEngine
 			set { localPosition = mParent == null ? value : value - mParent.position; }
 		}
 
-		public int childCount { get { return mChildren.Count; } }
 		public void Rotate(Vector3 eulers) { eulerAngles = eulerAngles + eulers; }
 	}
 

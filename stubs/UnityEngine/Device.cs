@@ -93,7 +93,7 @@ namespace UnityEngine.Android
 		{
 			if (packageName != Device.PackageName && !Device.Installed.Contains(packageName))
 				throw new AndroidJavaException("android.content.pm.PackageManager$NameNotFoundException: " + packageName);
-			return new PackageInfo { applicationInfo = new ApplicationInfo { packageName = packageName } };
+			return new PackageInfo { applicationInfo = new ApplicationInfo() };
 		}
 
 		public JavaString getApplicationLabel(ApplicationInfo info) { return new JavaString(Device.AppLabel); }
@@ -104,10 +104,7 @@ namespace UnityEngine.Android
 		public ApplicationInfo applicationInfo;
 	}
 
-	public class ApplicationInfo
-	{
-		public string packageName;
-	}
+	public class ApplicationInfo { }
 
 	public class JavaString
 	{
@@ -129,10 +126,10 @@ namespace UnityEngine.Android
 		public static string EXTRA_TITLE = "android.intent.extra.TITLE";
 		public static string EXTRA_SUBJECT = "android.intent.extra.SUBJECT";
 		public static string EXTRA_TEXT = "android.intent.extra.TEXT";
-		internal string mAction, mType;
+		internal string mType;
 		internal List<KeyValuePair<string, string>> mExtras = new List<KeyValuePair<string, string>>();
 
-		public Intent setAction(string action) { mAction = action; return this; }
+		public Intent setAction(string action) { return this; }
 		public Intent setType(string type) { mType = type; return this; }
 		public Intent putExtra(string key, string value) { mExtras.Add(new KeyValuePair<string, string>(key, value)); return this; }
 	}
@@ -142,9 +139,8 @@ namespace UnityEngine.Android
 	public class UtilityHandler
 	{
 		static string[] sTags = new string[0], sValues = new string[0];
-		static Activity sActivity;
 
-		public static void SetInstance(Activity activity) { sActivity = activity; }
+		public static void SetInstance(Activity activity) { }
 		public static string getApplicationVersion(Activity activity) { return Device.Version; }
 		public static void testInterface(Activity activity, AndroidJavaProxy callback) { }
 		public void testInterface1(Activity activity, AndroidJavaProxy callback) { }
