@@ -98,28 +98,27 @@ public class GamePlayTests : GameTest
 	}
 
 	[Fact]
-	public void PauseDialogShowsTitleAndPromoAndTellsTheSubscriber()
+	public void BackKeyPausesTheRunResumeGoesOnAndBackLeavesForTheRoutes()
 	{
 		ToGamePlay();
-		List<GamePauseHandler.EGamePauseEvents> told = new List<GamePauseHandler.EGamePauseEvents>();
-		GamePauseHandler._mHandleGameEvent += told.Add;
-		Run("call GamePauseDialog showGamePauseDialog");
+		Assert.Equal(GameModel.GameState.GameStatePlaying, GameModel._GameState);
+		Run("key escape");
+		Assert.Equal(GameModel.GameState.GameStatePaused, GameModel._GameState);
 		Assert.Equal("Game Paused", Host.Find("game_pause_title").GetComponent<Text>().text);
 		Assert.EndsWith(".png", Host.Find("advertisement").GetComponent<Image>().sprite.texture.name);
 		Run("click PauseAdButton");
 		Assert.True(Printed("device: store page: com.example."));
 
 		NoServers();
-		Run("click ResumeButton");
-		Assert.Equal(new[] { GamePauseHandler.EGamePauseEvents.EResume }, told);
+		Run("click ResumeButton", "frames 1");
+		Assert.Equal(GameModel.GameState.GameStatePlaying, GameModel._GameState);
 		Assert.Null(GameObject.Find("GamePauseDialog"));
+		Assert.True(Host.Find("TrackCollection").GetComponent<AudioSource>().isPlaying);
 
-		GamePauseHandler._mHandleGameEvent += told.Add;
-		Run("call GamePauseDialog showGamePauseDialog");
+		Run("key escape");
 		Assert.Equal("promo3", Host.Find("advertisement").GetComponent<Image>().sprite.texture.name);
-		Run("click PauseBackButton");
-		Assert.Equal(GamePauseHandler.EGamePauseEvents.EBackKeyClicked, told.Last());
-		Assert.NotNull(GameObject.Find("GamePauseDialog"));
+		Run("click PauseBackButton", "frames 1");
+		Assert.Equal("path", Engine.CurrentScene);
 		NothingThrown();
 	}
 }

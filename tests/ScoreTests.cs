@@ -126,13 +126,19 @@ public class ScoreTests : GameTest
 	}
 
 	[Fact]
-	public void GameOverDialogShowsLocalAndGlobalScoresAndTellsTheSubscriber()
+	public void EmptyTankOnTheLastRouteShowsTheGameOverDialogAndSubmitOpensTheGameOverScreen()
 	{
 		StartToMenu();
-		Run("scene GamePlay");
-		GameOverHandler.EGameOverEvents told = 0;
-		GameOverHandler._mHandleGameEvent += e => told = e;
-		Run("call GameOverDialog showGameOverDialogWithoutNextLevelButon 225 900 Bob", "frames 2");
+		PlayerPrefs.SetString("player_name", "Bob");
+		GameOverHandler.mLocalBestScore = 900;
+		GameModel._PathSelected = 9;
+		Run("scene GamePlay", "frames 2");
+		Assert.Null(GameObject.Find("GameOverDialog"));
+		GameModel._DistanceMileStone = 100;
+		GameModel._Coins = 50;
+		GameModel._mAirTime = 1;
+		Run("set GameModel._Fuel 0", "frames 2");
+		Assert.Equal(GameModel.GameState.GameStateGameOver, GameModel._GameState);
 		Assert.Equal("Name : Bob", TextOf("local_top_score_name"));
 		Assert.Equal("Best Score : 900", TextOf("local_top_score"));
 		Assert.Equal("Current Score : 225", TextOf("local_current_score"));
@@ -142,8 +148,25 @@ public class ScoreTests : GameTest
 		Assert.Equal("Best Score : 9200", TextOf("global_top_score"));
 		Assert.Null(GameObject.Find("nextLevelGameOverDlg"));
 
-		Run("click ReplayGameOverButton");
-		Assert.Equal(GameOverHandler.EGameOverEvents.EActionReplay, told);
+		Run("click SubmitGameOverButton", "frames 5");
+		Assert.Equal("GameOver", Engine.CurrentScene);
+		Assert.Contains(Drawn(), d => d.StartsWith("texture 1 "));
+		Assert.Contains(Drawn(), d => d.Contains("TOTAL SCORE : 225"));
+		NothingThrown();
+	}
+
+	[Fact]
+	public void BrokenVehicleEndsTheRunWithItsTotalAsBestAndReplayStartsAFreshRun()
+	{
+		StartToMenu();
+		Run("scene GamePlay", "set GameModel._Health 0", "frames 2");
+		Assert.Equal("Name : ", TextOf("local_top_score_name"));
+		Assert.Equal("Best Score : 20000", TextOf("local_top_score"));
+		Assert.NotNull(GameObject.Find("nextLevelGameOverDlg"));
+
+		Run("click ReplayGameOverButton", "frames 3");
+		Assert.Equal("GamePlay", Engine.CurrentScene);
+		Assert.Equal(GameModel.GameState.GameStatePlaying, GameModel._GameState);
 		Assert.Null(GameObject.Find("GameOverDialog"));
 		NothingThrown();
 	}

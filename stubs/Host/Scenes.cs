@@ -209,6 +209,7 @@ public static class Scenes
 	{
 		New("GameModel").AddComponent<GameModel>();
 		New("GameManager").AddComponent<GameManager>();
+		New("GamePlayHandler").AddComponent<GamePlayHandler>();
 		GameObject cam = New("MainCamera", null, "MainCamera");
 		cam.AddComponent<Camera>();
 		New("CarBody", null, "CarBody");
