@@ -69,7 +69,6 @@ public class GamePlayTests : GameTest
 	public void BackgroundWheelsAndGalaxyFollowTheGame()
 	{
 		ToGamePlay();
-		GameModel._GameState = GameModel.GameState.GameStatePlaying;
 		GameModel._mCarSpeed = 5000;
 		GameModel.mMoveBg = true;
 		GameObject background = Host.Find("Background");
