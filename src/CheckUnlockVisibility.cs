@@ -19,7 +19,7 @@ public class CheckUnlockVisibility : MonoBehaviour
 	void Start ()
 	{
 		try {
-			AndroidJavaObject mTelephoneManager = new AndroidJavaObject ("android.telephony.TelephonyManager");
+			AndroidJavaObject mTelephoneManager = new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject> ("currentActivity").Call<AndroidJavaObject> ("getSystemService", "phone");
 			CountryCode = mTelephoneManager.Call<string> ("getNetworkCountryIso");
 			
 			AppName = ElnonorUtilityAndroid.GetGameName ();

@@ -98,7 +98,7 @@ public class ELNONOR_PromotionHandler : MonoBehaviour {
 	void Start () {
 		Screen.orientation = ScreenOrientation.Portrait;
 		System.Threading.Thread.Sleep(100);
-    	AndroidJavaObject TelephonyManager = new AndroidJavaObject("android.telephony.TelephonyManager");
+    	AndroidJavaObject TelephonyManager = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
         // Network country ISO can be empty when there is no cellular network; it is sent to the
         // server unchanged.
         CountryCode = TelephonyManager.Call<string>("getNetworkCountryIso");

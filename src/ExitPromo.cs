@@ -74,7 +74,7 @@ public class ExitPromo : MonoBehaviour
     {
 
         // Replaces the default "in" with the network country reported by the telephony manager.
-        AndroidJavaObject telManager = new AndroidJavaObject ("android.telephony.TelephonyManager");
+        AndroidJavaObject telManager = new AndroidJavaClass ("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject> ("currentActivity").Call<AndroidJavaObject> ("getSystemService", "phone");
         CountryCode = telManager.Call<string> ("getNetworkCountryIso");
 
         AppName = ElnonorUtilityAndroid.GetGameName();

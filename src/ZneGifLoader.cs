@@ -86,7 +86,7 @@ public class ZneGifLoader : MonoBehaviour
         string mLineNumber = string.Empty;
         try
         {
-            AndroidJavaObject tm = new AndroidJavaObject("android.telephony.TelephonyManager");
+            AndroidJavaObject tm = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
             mLineNumber = tm.Call<string>("getNetworkCountryIso");
         }
         catch (System.Exception)

@@ -20,6 +20,7 @@ public class OtherScreensTests : GameTest
 	{
 		Host.Start();
 		Run("frames 3", "scene ExitPromo", "frames 2");
+		Assert.Contains("/promotion/promotion.php?ccode=in", Servers.Requests);
 		Assert.Equal(200, GifFrame(1).width);
 		Assert.True(Showing(GifFrame(1)));
 		Run("wait 0.5");

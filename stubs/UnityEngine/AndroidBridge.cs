@@ -42,7 +42,8 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			mClass = FindClass(className);
-			mTarget = Activator.CreateInstance(mClass, Unwrap(args));
+			try { mTarget = Activator.CreateInstance(mClass, Unwrap(args)); }
+			catch (MissingMethodException) { throw new AndroidJavaException("java.lang.NoSuchMethodError: no public constructor of " + className); }
 		}
 
 		internal AndroidJavaObject(Type javaClass, object target)

@@ -76,6 +76,7 @@ namespace UnityEngine.Android
 		public string getPackageName() { return Device.PackageName; }
 		public PackageManager getPackageManager() { return new PackageManager(); }
 		public void runOnUiThread(AndroidJavaRunnable runnable) { runnable(); }
+		public object getSystemService(string name) { return name == "phone" ? new TelephonyManager() : null; }
 
 		public void startActivity(Intent intent)
 		{
@@ -116,6 +117,8 @@ namespace UnityEngine.Android
 	[JavaClass("android.telephony.TelephonyManager")]
 	public class TelephonyManager
 	{
+		// As in Android, no public constructor: the system service hands it out.
+		internal TelephonyManager() { }
 		public string getNetworkCountryIso() { return Device.NetworkCountry; }
 	}
 
