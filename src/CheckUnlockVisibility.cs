@@ -76,7 +76,7 @@ public class CheckUnlockVisibility : MonoBehaviour
 					string[] mSeparator = { "_" };
 					string[] _Splits = mTempPackage [i].Split (mSeparator, System.StringSplitOptions.RemoveEmptyEntries);
 		
-					mFilterPackage = _Splits [0].Trim ();
+					mFilterPackage = _Splits [1].Trim ();
 				} else {
 					mFilterPackage = mTempPackage [i];
 				}

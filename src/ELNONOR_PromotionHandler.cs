@@ -313,8 +313,10 @@ public class ELNONOR_PromotionHandler : MonoBehaviour {
 			mPackageList.Clear();
 			for (int i = 0; i < mTempPackage.Length; i++) {
 				// The saved-packages check is a substring test, so a short package name also
-				// matches inside a longer saved one.
-				if (!ElnonorUtilityAndroid.IsPackageInstalled(mTempPackage[i]) && !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Contains(mTempPackage[i])) {
+				// matches inside a longer saved one. Both checks take the package of an
+				// "id_package" entry.
+				string mPackage = mTempPackage[i].Contains("_") ? mTempPackage[i].Split(new string[]{"_"}, StringSplitOptions.RemoveEmptyEntries)[1].Trim() : mTempPackage[i];
+				if (!ElnonorUtilityAndroid.IsPackageInstalled(mPackage) && !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Contains(mPackage)) {
 					mPackageList.Add(mTempPackage[i]);
 					count ++;
 				}				
@@ -447,9 +449,8 @@ public class ELNONOR_PromotionHandler : MonoBehaviour {
 			if(mPackageList[i].Contains("_")) {
 					string[] mSplit = new string[]{"_"};
 					string[] mPackageNameOnly = mPackageList[i].Split(mSplit, StringSplitOptions.RemoveEmptyEntries);
-					// Here the part before '_' is checked as the package, unlike the install
-					// button, which opens the part after it.
-					mFilterPackage = mPackageNameOnly[0].Trim();
+					// The part after '_' is the package, as the install button opens it.
+					mFilterPackage = mPackageNameOnly[1].Trim();
 				} else {
 					mFilterPackage = mPackageList[i];
 				}

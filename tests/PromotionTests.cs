@@ -86,6 +86,14 @@ public class PromotionTests : GameTest
 	}
 
 	[Fact]
+	public void AnIdPackageEntryPaysOnceItsPackageIsInstalled()
+	{
+		ToCarSelection();
+		Run("click FreeUnlockButton", "frames 3", "key escape", "frames 2", "install com.example.farmtycoon", "frames 5");
+		Assert.Equal(4000, PlayerPrefs.GetInt("TotalCoins"));
+	}
+
+	[Fact]
 	public void RoutePromotionsBelongToRoutesThreeAndSix()
 	{
 		PlayerPrefs.SetInt("Car4", 1);
