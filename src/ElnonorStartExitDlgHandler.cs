@@ -110,8 +110,8 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 
 
 	/// <summary>
-	/// Shows the cached promo texture if there is one, and subscribes so a texture that loads later
-	/// replaces it. Each call adds another subscription.
+	/// Shows the cached promo texture if there is one, and subscribes once so a texture that loads
+	/// later replaces it.
 	/// </summary>
 	private void loadTexture(){
 
@@ -125,6 +125,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
                 textOrig = Resources.Load("ElnonorLandscape/ads", typeof(Texture2D)) as Texture2D;
         }
             img.sprite= Sprite.Create(textOrig, new Rect(0, 0, textOrig.width, textOrig.height), new Vector2(0.5f, 0.5f)); 
+		mTextureLoader.mTextureLoadEvent-=TextureLoaded;
 		mTextureLoader.mTextureLoadEvent+=TextureLoaded;
 
 	}

@@ -191,7 +191,7 @@ public class ExitPromo : MonoBehaviour
         }
     }
 
-    void FixedUpdate()
+    void Update()
     {
         HandleDownloadTouch();
         mButtonSoundOk.HandleInput();

@@ -68,7 +68,7 @@ public class LoadImageFromServer {
             _mTextureLoaderEvent = null;
         }
 
-       
+        www.Dispose();
         mMonoBehaviour.StopCoroutine("DownloadStaticTexture");
     }
 

@@ -222,7 +222,7 @@ public class ZneGifLoader : MonoBehaviour
         }
         catch (System.Exception)
         {
-
+            _mIsTextureLoaded = false;
         }
     }
     void CropTexture()
@@ -277,6 +277,10 @@ public class ZneGifLoader : MonoBehaviour
                 mIsTexuterLoaded = 0;
                 _mIsTextureLoaded = false;
             }
+            else
+            {
+                _mIsTextureLoaded = false;
+            }
         }
         catch
         {
@@ -289,7 +293,10 @@ public class ZneGifLoader : MonoBehaviour
     float GetFloat(string stringValue, float defaultValue)
     {
         float frame = defaultValue;
-        float.TryParse(stringValue, out frame);
+        if (!float.TryParse(stringValue, out frame))
+        {
+            frame = defaultValue;
+        }
         return frame;
     }
 

@@ -35,6 +35,10 @@ public class OtherScreensTests : GameTest
 		Assert.True(Printed("device: store page: com.example.skyracer"));
 		Run("tap 420 205", "frames 2", "tap 500 100");
 		Assert.True(Printed("device: store page: com.example.puzzlequest"));
+		// A banner that fails to load leaves the arrows working.
+		NoServers();
+		Run("tap 420 205", "frames 2", "tap 420 205", "frames 2", "tap 500 100");
+		Assert.EndsWith("com.example.puzzlequest", Engine.Output.Last(l => l.Contains("store page")));
 
 		GameModel._isBGSoundEnabled = true;
 		Run("tap 780 257");
