@@ -124,6 +124,10 @@ public class GuiButton
 	/// </param>
 	public GuiButton (Texture2D normal, Texture2D pressed, Rect rect, int buttonId)
 	{
+		this._ButtonNormal = normal;
+		this._ButtonPressed = pressed;
+		this.ButtonId = buttonId;
+		_RectButton = rect;
 	}
 
 	/// <summary>
@@ -152,6 +156,10 @@ public class GuiButton
 	/// </param>
 	public GuiButton (Texture2D normal, Texture2D pressed, float x, float y, float width, float height, int buttonId)
 	{
+		this._ButtonNormal = normal;
+		this._ButtonPressed = pressed;
+		this.ButtonId = buttonId;
+		_RectButton = new Rect (this.ScaleX (x), this.ScaleY (y), this.ScaleX (width), this.ScaleY (height));
 	}
 
 	/// <summary>
@@ -275,7 +283,7 @@ public class GuiButton
 	{
 		this._ButtonNormal = normal;
 		this.ButtonId = buttonId;
-		_RectButton = new Rect ();
+		_RectButton = new Rect (this.ScaleX (x), this.ScaleY (y), this.ScaleX (_ButtonNormal.width), this.ScaleY (_ButtonNormal.height));
 	}
 
 	/// <summary>
@@ -322,7 +330,7 @@ public class GuiButton
 	{
 		this._ButtonNormal = normal;
 		this.ButtonId = buttonId;
-		_RectButton = new Rect ();	
+		_RectButton = new Rect (this.ScaleX (x), this.ScaleY (y), this.ScaleX (width), this.ScaleY (height));
 	}
 
 	//=================================Delegate for the buttons.=============================================//
@@ -509,16 +517,16 @@ public class GuiButton
 
 	private float ScaleXP (float x)
 	{
-		float extraLength = Screen.width - 800;
-		float scale = (extraLength / 800) * 100;
+		float extraLength = Screen.width - 480;
+		float scale = (extraLength / 480) * 100;
 		float result = x * scale / 100;
 		return (x + result);
 	}
 
 	private float ScaleYP (float y)
 	{
-		float extraLength = Screen.height - 480;
-		float scale = (extraLength / 480) * 100;
+		float extraLength = Screen.height - 800;
+		float scale = (extraLength / 800) * 100;
 		float result = y * scale / 100;
 		return (y + result);
 	}
@@ -545,7 +553,11 @@ public class GuiButton
 			aX = "0";
 			aY = "0";
 		}
-		return new Vector2 (int.Parse (reverse (aX)), int.Parse (reverse (aY)));
+		// A name with no "_XxY" ending gives 0 for what it lacks.
+		int x, y;
+		int.TryParse (reverse (aX), out x);
+		int.TryParse (reverse (aY), out y);
+		return new Vector2 (x, y);
 	}
 	
 	private string reverse (string aString)

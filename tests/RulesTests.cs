@@ -25,6 +25,14 @@ public class RulesTests : GameTest
 		Touch(110, 110, TouchPhase.Began, button);
 		Touch(400, 400, TouchPhase.Ended, button);
 		Assert.Equal(9, fired);
+
+		// A portrait button is placed on the 480x800 layout.
+		Screen.orientation = ScreenOrientation.Portrait;
+		GuiButton portrait = new GuiButton("UcloackModule/buttons", 18, 699, 4, true);
+		portrait.ButtonPressedEvent += id => fired += id;
+		Touch(30, 710, TouchPhase.Began, portrait);
+		Touch(30, 710, TouchPhase.Ended, portrait);
+		Assert.Equal(13, fired);
 	}
 
 	[Fact]
