@@ -348,7 +348,7 @@ public class GameOver : MonoBehaviour
         {
             Debug.Log("WWW Error: " + www.error);
         }
-       
+        www.Dispose();
     }
     private void GetFlagTextureFromServer(String str)
     {
@@ -374,6 +374,7 @@ public class GameOver : MonoBehaviour
         {
             Debug.Log("WWW Error: " + www.error);
         }
+        www.Dispose();
     }
     /// <summary>
     /// Expects "name#country#score&lt;br/&gt;". Within the name and the country, '_' stands for a

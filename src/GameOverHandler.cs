@@ -52,6 +52,7 @@ public class GameOverHandler : MonoBehaviour {
 		// The dialog is activated before the label lookups below, since Find skips inactive
 		// objects.
 		mGameOverDialog.SetActive (true);
+		mGameOverDialog.transform.Find ("nextLevelGameOverDlg").gameObject.SetActive(true);
 		LoadTextFromServer txtloader=new LoadTextFromServer();
 		// Each call creates a new loader and subscribes TextLoaded. The global labels fill in
 		// whenever the server answers.
@@ -77,9 +78,9 @@ public class GameOverHandler : MonoBehaviour {
 		GameObject.Find ("local_top_score").GetComponent<Text> ().text =LanguageLoader.get_translation_by_key ("Best_Score")+" : "+aLocalTopScore;
 		GameObject.Find ("local_current_score").GetComponent<Text> ().text =LanguageLoader.get_translation_by_key ("CurrentScore")+" : "+aCurrentLocalScore;
 		GameObject.Find ("game_over_title").GetComponent<Text> ().text =LanguageLoader.get_translation_by_key ("game_over");
-		// This is the only difference from showGameOverDialog. Once hidden, the button can no
-		// longer be found with Find.
-		GameObject.Find ("nextLevelGameOverDlg").SetActive(false);
+		// This is the only difference from showGameOverDialog, which shows the button again.
+		// Transform.Find also sees it once hidden.
+		mGameOverDialog.transform.Find ("nextLevelGameOverDlg").gameObject.SetActive(false);
 	}
 
 	/// <summary>

@@ -130,13 +130,13 @@ public class LanguageSelectionDlg : MonoBehaviour {
 			break;
 		
 		
-		// A passed value of 97 or 99 becomes 98 or 100 and returns without saving anything. A
-		// passed 98 becomes 99, which goes on to save the current language again.
+		// A passed value of 97, 98 or 99 becomes 98, 99 or 100 and returns without saving
+		// anything.
 		case 98:	////cancel
 			return;
 			break;
 		case 99:	////exit
-			break;
+			return;
 		case 100:
 			return;
 			break;

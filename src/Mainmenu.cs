@@ -434,16 +434,18 @@ public class Mainmenu : MonoBehaviour
                 break;
             case BUTTON_ID_SCORE:
                 STATE_OF_BACK_KEY = STATE_EXIT_FROM_SCORE;
-                // Subscribed again on every score press, so after N presses each score dialog
-                // event runs the banner toggle N times.
+                // Subscribed once, however often the score button is pressed.
+                ScoreModuleHandler._ScoreModuleEvent -= StartExitDialogEventDelegate;
                 ScoreModuleHandler._ScoreModuleEvent += StartExitDialogEventDelegate;
                 ScoreModuleHandler.GetInstance().showScoreScreen();
                 break;
             case BUTTON_ID_HELP:
+                AboutHelpCanvas.mAboutHelpCanvasEvent -= HandleAboutHelpCanvasDelgate;
                 AboutHelpCanvas.mAboutHelpCanvasEvent += HandleAboutHelpCanvasDelgate;
                 AboutHelpCanvas.showHelpCanvas();
                 break;
             case BUTTON_ID_ABOUT:
+                AboutHelpCanvas.mAboutHelpCanvasEvent -= HandleAboutHelpCanvasDelgate;
                 AboutHelpCanvas.mAboutHelpCanvasEvent += HandleAboutHelpCanvasDelgate;
                 AboutHelpCanvas.showAboutCanvas();
                 break;
@@ -455,8 +457,8 @@ public class Mainmenu : MonoBehaviour
                 break;
             case BUTTON_SOUND_BUTTON:
                 GameObject AudioObject;
-                // The toggle acts only on the background player; the car flag flips with it to
-                // stay in step.
+                // The toggle stops the background and engine players and starts them again; the car
+                // flag flips with it to stay in step.
                 AudioObject = GameObject.FindGameObjectWithTag("MainMenuAudioPlayer1");
                 _AudioPlayer = AudioObject.GetComponent<MainMenuAudioPlayer>();
 
@@ -464,6 +466,7 @@ public class Mainmenu : MonoBehaviour
                 {
                     // The stop runs before the flag flips, while it still reflects the old state.
                     _AudioPlayer.StopSound();
+                    GameObject.FindGameObjectWithTag("MainMenuAudioPlayer").GetComponent<MainMenuAudioPlayer>().StopSound();
                 }
                 GameModel._isBGSoundEnabled = !GameModel._isBGSoundEnabled;
                 GameModel._isCarSoundEnabled = !GameModel._isCarSoundEnabled;
@@ -471,6 +474,7 @@ public class Mainmenu : MonoBehaviour
                 if (GameModel._isBGSoundEnabled)
                 {
                     _AudioPlayer.PlaySound();
+                    PlayJeepSoundMusic();
                 }
                 changeSoundButton();
                 break;
@@ -591,9 +595,10 @@ public class Mainmenu : MonoBehaviour
 
     public IEnumerator backEvent()
     {
-        // The half-second pause comes before the dialog opens; each call adds another handler
-        // subscription.
+        // The half-second pause comes before the dialog opens; the handler, already added in
+        // Start, stays subscribed once.
         yield return new WaitForSeconds(0.5f);
+        ElnonorStartExitDlgHandler.GetInstance().mStartExitEventHandler -= StartExitDialogEventHandler;
         ElnonorStartExitDlgHandler.GetInstance().mStartExitEventHandler += StartExitDialogEventHandler;
         ElnonorStartExitDlgHandler.GetInstance().showExitAds();
     }

@@ -191,8 +191,9 @@ public class PathSelection : MonoBehaviour
     public void SelectPath()//checked
     {
         InitializeAddHandler._GoogleBannerTopAd.HideGoogleBanner();
-        // The route is taken only after the help dialog closes; the handler is added on each call,
-        // so repeated presses run showPathSelection more than once.
+        // The route is taken only after the help dialog closes; the handler is added once, however
+        // often the button is pressed.
+        GamePlayHelp.mDialogExitEvent -= showPathSelection;
         GamePlayHelp.mDialogExitEvent += showPathSelection;
         GamePlayHelp.showGamePlayHelp();
     }

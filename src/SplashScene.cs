@@ -9,6 +9,7 @@ public class SplashScene : MonoBehaviour
 	private Texture2D 	_TextureBg;
 	private int 		_ScreenWidth;
 	private int 		_ScreenHeight;
+	private bool 		_IsAddStarted;
 
 
 	void Start ()
@@ -19,6 +20,10 @@ public class SplashScene : MonoBehaviour
 	}
 	void FixedUpdate ()
 	{
+		// Once only: the physics steps before the scene changes request nothing again.
+		if (_IsAddStarted)
+			return;
+		_IsAddStarted = true;
 		// The state is set before the ad call, as the ad flow runs from this state.
 		GameModel._GameState = GameModel.GameState.GameSoundPopUp;
 		InitializeAddHandler.StartSkipFullAdd (InitializeAddHandler.AddPosition.Start, "MainMenu");

@@ -198,7 +198,7 @@ public class SubmitScoreHandler : MonoBehaviour
         {
             titleName = "Unable to establish connection!!!";
         }
-        _AlertMessege = LanguageLoader.getCountryName();
+        _AlertMessege = mIsMultipleLangSupported ? LanguageLoader.get_translation_by_key("unable_to_connect") : "Unable to connect";
         if (str != null)
         {
             str = str.Remove(str.Length - 5, 5);
@@ -261,11 +261,11 @@ public class SubmitScoreHandler : MonoBehaviour
 
         if (mIsMultipleLangSupported)
         {
-            ElnonorDialogHandler.getInstance().showAlertDialogOneButton(LanguageLoader.get_translation_by_key("Ok"), LanguageLoader.get_translation_by_key("note"), _AlertMessege);
+            ElnonorDialogHandler.getInstance().showAlertDialogOneButton(LanguageLoader.get_translation_by_key("Ok"), titleName, _AlertMessege);
         }
         else
         {
-            ElnonorDialogHandler.getInstance().showAlertDialogOneButton("Ok", "Note", _AlertMessege);
+            ElnonorDialogHandler.getInstance().showAlertDialogOneButton("Ok", titleName, _AlertMessege);
         }
     }
 

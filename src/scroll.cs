@@ -42,8 +42,8 @@ public class scroll : MonoBehaviour {
 
 		
 			GetComponent<Renderer>().material.mainTextureOffset = offset;
-			// Once the offset reaches 2 it wraps back near zero to keep the value small.
-			if (offset.x >= 2) {
+			// Once the offset reaches 2 either way it wraps back near zero to keep the value small.
+			if (Mathf.Abs (offset.x) >= 2) {
 				_mBgSpeed = _mSpeedConst;
 			}
 			_mTempDis = GameModel._DistanceMileStone;

@@ -97,7 +97,7 @@ public class ScoreTests : GameTest
 
 		Run("click SubmitButton", "frames 2");
 		Assert.Contains(Servers.Requests, r => r.Contains("Name=Bob_Smith&Country=New_Zealand&Score=10075"));
-		Assert.True(Printed("device: alert: Note: Congratulations! You got 1st rank in whole world [Ok]"));
+		Assert.True(Printed("device: alert: Congratulations!!!: Congratulations! You got 1st rank in whole world [Ok]"));
 		Run("dialog ok");
 		NothingThrown();
 
@@ -118,7 +118,11 @@ public class ScoreTests : GameTest
 
 		GameModel._DistanceMileStone = 100;
 		Run("tap 420 450", "click SubmitButton", "frames 2");
-		Assert.True(Printed("Sorry!! You are failed to get position in top 10 players."));
+		Assert.True(Printed("device: alert: Try Again!!!: Sorry!! You are failed to get position in top 10 players."));
+
+		NoServers();
+		Run("dialog ok", "tap 420 450", "click SubmitButton", "frames 2");
+		Assert.True(Printed("device: alert: Unable to establish connection!!!: Unable to connect [Ok]"));
 
 		GameModel._DistanceMileStone = 0;
 		Run("dialog ok", "tap 420 450", "click SubmitButton", "frames 2");
@@ -147,6 +151,8 @@ public class ScoreTests : GameTest
 		Assert.Equal("Country : india", TextOf("global_player_country"));
 		Assert.Equal("Best Score : 9200", TextOf("global_top_score"));
 		Assert.Null(GameObject.Find("nextLevelGameOverDlg"));
+		Run("call GameOverDialog showGameOverDialogWithoutNextLevelButon 225 900 Bob", "call GameOverDialog showGameOverDialog 225 900 Bob");
+		Assert.NotNull(GameObject.Find("nextLevelGameOverDlg"));
 
 		Run("click SubmitGameOverButton", "frames 5");
 		Assert.Equal("GameOver", Engine.CurrentScene);

@@ -177,6 +177,9 @@ namespace UnityEngine
 		}
 
 		public void Rotate(Vector3 eulers) { eulerAngles = eulerAngles + eulers; }
+
+		/// <summary>The child of that name, active or not.</summary>
+		public Transform Find(string name) { return mChildren.FirstOrDefault(c => c.gameObject.name == name); }
 	}
 
 	public class RectTransform : Transform
