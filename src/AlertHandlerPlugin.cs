@@ -100,7 +100,8 @@ public class AlertHandlerPlugin : MonoBehaviour {
     /// through SetInstance. Later calls return the cached instance and do not refresh jo.
     /// </summary>
     public static AlertHandlerPlugin GetInstance() {
-        if (mSingltonInstance == null) {
+        // object.Equals, as a MonoBehaviour made with new compares equal to null.
+        if (object.Equals(mSingltonInstance, null)) {
             mSingltonInstance = new AlertHandlerPlugin();
             jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
@@ -119,9 +120,8 @@ public class AlertHandlerPlugin : MonoBehaviour {
         AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
         AndroidJavaObject androidJavaClassUnitys = arrayObject.Call<AndroidJavaObject>("GetData1");
 
-        // A zero raw JNI reference means the native call returned null, and the result is then an
-        // empty list.
-        if (androidJavaClassUnitys.GetRawObject().ToInt32() != 0) {
+        // A null native result, or a zero raw JNI reference, gives an empty list.
+        if (androidJavaClassUnitys != null && androidJavaClassUnitys.GetRawObject() != IntPtr.Zero) {
             string[] theStringArrayy = AndroidJNIHelper.ConvertFromJNIArray<string[]>(androidJavaClassUnitys.GetRawObject());
             foreach (string strValue in theStringArrayy) {
                 arrayList.Add(strValue);
@@ -129,7 +129,9 @@ public class AlertHandlerPlugin : MonoBehaviour {
         } else {
 
         }
-        androidJavaClassUnitys.Dispose();
+        if (androidJavaClassUnitys != null) {
+            androidJavaClassUnitys.Dispose();
+        }
         androidJavaClass.Dispose();
         return arrayList;
     }
@@ -192,7 +194,7 @@ public class AlertHandlerPlugin : MonoBehaviour {
 
 
         // Same null-reference guard as GetArray: a null native result yields an empty list.
-        if (androidJavaClassUnitys.GetRawObject().ToInt32() != 0) {
+        if (androidJavaClassUnitys != null && androidJavaClassUnitys.GetRawObject() != IntPtr.Zero) {
             string[] theStringArrayy = AndroidJNIHelper.ConvertFromJNIArray<string[]>(androidJavaClassUnitys.GetRawObject());
             foreach (string strValue in theStringArrayy) {
                 arrayList.Add(strValue);
@@ -200,7 +202,9 @@ public class AlertHandlerPlugin : MonoBehaviour {
         } else {
 
         }
-        androidJavaClassUnitys.Dispose();
+        if (androidJavaClassUnitys != null) {
+            androidJavaClassUnitys.Dispose();
+        }
         androidJavaClass.Dispose();
         return arrayList;
     }
@@ -241,7 +245,7 @@ public class AlertHandlerPlugin : MonoBehaviour {
     /// </summary>
     public IEnumerator ShareAppUrlHandler() {
         string subject = "Game for You";
-        string body = "Hi! sharing you awesome game " + ElnonorUtilityAndroid.GetGameName() + ". https://market://details?id=" + ElnonorUtilityAndroid.GetPackageName();
+        string body = "Hi! sharing you awesome game " + ElnonorUtilityAndroid.GetGameName() + ". https://play.google.com/store/apps/details?id=" + ElnonorUtilityAndroid.GetPackageName();
 
         yield return new WaitForEndOfFrame();
         if (!Application.isEditor) {

@@ -36,13 +36,15 @@ using UnityEngine;
 				
 				public void positiveButtonClicked()
 				{
-					// Throws if nothing has subscribed to _mDialogEvent.
-					getInstance()._mDialogEvent(true);
+					// Nothing is told when nothing has subscribed to _mDialogEvent.
+					if(getInstance()._mDialogEvent != null)
+						getInstance()._mDialogEvent(true);
 				}
 				
 				public void negativeButtonClicked()
 				{
-					getInstance()._mDialogEvent(false);
+					if(getInstance()._mDialogEvent != null)
+						getInstance()._mDialogEvent(false);
 				}
 					
 		 }

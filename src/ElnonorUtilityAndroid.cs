@@ -109,7 +109,7 @@ public class ElnonorUtilityAndroid {
 	
 	public static IEnumerator ShareAppUrlHandler() {
 		string subject = "Game for You";
-		string body = "Hi! sharing you awesome game "+GetGameName()+". https://market://details?id=" + GetPackageName();
+		string body = "Hi! sharing you awesome game "+GetGameName()+". https://play.google.com/store/apps/details?id=" + GetPackageName();
 		
 		mIsProcessing = true;
 		

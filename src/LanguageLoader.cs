@@ -45,6 +45,7 @@ public class LanguageLoader : MonoBehaviour {
 
 		mData=languageasset.text;
 
+		XmlParser.GetInstanceForXmlLocalization().mParsingEvent-=XmlParsingComplete;
 		XmlParser.GetInstanceForXmlLocalization().mParsingEvent+=XmlParsingComplete;
 		XmlParser.GetInstanceForXmlLocalization().startParsingFromData(mData);
 	}

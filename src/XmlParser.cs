@@ -54,6 +54,7 @@ using System.Collections;
  
         //delete reference
         x.Dispose ();
+        UnityActivity.Dispose ();
  
         //dispose context
         activityClass.Dispose ();
@@ -88,6 +89,7 @@ using System.Collections;
  
         //delete reference
         x.Dispose ();
+        UnityActivity.Dispose ();
  
         //dispose context
         activityClass.Dispose ();
@@ -170,7 +172,8 @@ using System.Collections;
  
         public void failedToLoad ()
         {
-            XmlParser.GetInstance ().mParsingFailed ();
+            if (XmlParser.GetInstance ().mParsingFailed != null)
+                XmlParser.GetInstance ().mParsingFailed ();
 
         }
     }
@@ -189,7 +192,8 @@ using System.Collections;
  
         public void failedToLoad ()
         {
-             XmlParser.GetInstanceForXmlLocalization ().mParsingFailed ();
+             if (XmlParser.GetInstanceForXmlLocalization ().mParsingFailed != null)
+                 XmlParser.GetInstanceForXmlLocalization ().mParsingFailed ();
         }
     }
 

@@ -32,5 +32,9 @@ public class DeviceTests : GameTest
 		Assert.Equal(55, tags.Count);
 		Assert.Equal("Partie terminée", LanguageLoader.get_translation_by_key("game_over"));
 		Assert.Equal("Envoyer le score", LanguageLoader.get_translation_by_key("Submit Score"));
+
+		// A text that does not parse leaves the words as they were.
+		XmlParser.GetInstanceForXmlLocalization().startParsingFromData(french.Substring(0, 100));
+		Assert.Equal("Partie terminée", LanguageLoader.get_translation_by_key("game_over"));
 	}
 }

@@ -97,7 +97,7 @@ public class MainMenuTests : GameTest
 		Run("click StoreButton", "click LikeButton", "click ShareButton");
 		Assert.True(Printed("open URL: https://play.google.com/store/apps/dev"));
 		Assert.True(Printed("open URL: https://social.example/pages/game-studio"));
-		Assert.True(Printed("share sheet (text/plain): TITLE=Share Via | SUBJECT=Game for You | TEXT=Hi! sharing you awesome game Jumping Hill Climb. https://market://details?id=com.example.jumpinghillclimb"));
+		Assert.True(Printed("share sheet (text/plain): TITLE=Share Via | SUBJECT=Game for You | TEXT=Hi! sharing you awesome game Jumping Hill Climb. https://play.google.com/store/apps/details?id=com.example.jumpinghillclimb"));
 
 		Run("click soundButtonMainMenu");
 		Assert.False(GameModel._isBGSoundEnabled || GameModel._isCarSoundEnabled || MusicPlaying());

@@ -132,7 +132,7 @@ public class OtherScreensTests : GameTest
 		int backEvents = 0;
 		plugin._BackEvent += () => backEvents++;
 		MonoBehaviour owner = Host.Find("LanguageLoader").GetComponent<LanguageLoader>();
-		plugin.notifyBackEvent(owner);
+		AlertHandlerPlugin.GetInstance().notifyBackEvent(owner);
 		Run("frames 5");
 		plugin.notifyBackEvent(owner);
 		Run("wait 0.5");

@@ -59,7 +59,7 @@ namespace UnityEngine
 		static T Wrap<T>(object result)
 		{
 			if (typeof(T) == typeof(AndroidJavaObject))
-				return (T)(object)new AndroidJavaObject(result?.GetType(), result);
+				return result == null ? default(T) : (T)(object)new AndroidJavaObject(result.GetType(), result);
 			return result == null ? default(T) : (T)result;
 		}
 

@@ -13,17 +13,19 @@ namespace UnityEngine
 		internal bool mDestroyed;
 		public string name { get; set; }
 
-		// As in Unity, a destroyed object compares equal to null.
+		// As in Unity, a destroyed object, or a component made with new and on no object, compares
+		// equal to null.
+		static bool Gone(Object o) { return o is null || o.mDestroyed || (o is Component c && c.mGameObject == null); }
 		public static bool operator ==(Object a, Object b)
 		{
-			bool aNull = a is null || a.mDestroyed;
-			bool bNull = b is null || b.mDestroyed;
+			bool aNull = Gone(a);
+			bool bNull = Gone(b);
 			if (aNull || bNull)
 				return aNull && bNull;
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !(o is null) && !o.mDestroyed; }
+		public static implicit operator bool(Object o) { return !Gone(o); }
 		public override bool Equals(object o) { return o is Object u ? this == u : (o == null && this == null); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
