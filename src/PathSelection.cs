@@ -63,7 +63,7 @@ public class PathSelection : MonoBehaviour
     /// route cannot be re-locked on screen. LockBttn and PathRate must have at least
     /// _mLockPath.Length entries.
     /// </summary>
-    private void CheckPathLock()//checked
+    private void CheckPathLock()
     {
         for (int i = 0; i < GameModel._mLockPath.Length; i++)
         {
@@ -75,7 +75,7 @@ public class PathSelection : MonoBehaviour
         }
     }
 
-    private void LoadTexture()//checked
+    private void LoadTexture()
     {
         _mTexturePathNameBg = Resources.Load<Texture2D>("Selection/carselection/Name-Board");
         // Ten name textures, "1" to "10"; minButtonNum indexes this array in OnGUI, so it must
@@ -87,7 +87,7 @@ public class PathSelection : MonoBehaviour
         InitializeRect();
     }
 
-    private void InitializeRect()//checked
+    private void InitializeRect()
     {
         float textureWidth = ScaleX(_mTexturePathNameBg.width);
         float textureHeight = ScaleY(_mTexturePathNameBg.height);
@@ -96,7 +96,7 @@ public class PathSelection : MonoBehaviour
         _mRectPathNameBg = new Rect(x, y, textureWidth, textureHeight);
     }
 
-    // Update is called once per frame checked
+    // Update is called once per frame
     void Update()
     {
         // While the buy popup is open, the popup gets the update and the back key, coin refresh
@@ -188,7 +188,7 @@ public class PathSelection : MonoBehaviour
         }
     }
 
-    public void SelectPath()//checked
+    public void SelectPath()
     {
         InitializeAddHandler._GoogleBannerTopAd.HideGoogleBanner();
         // The route is taken only after the help dialog closes; the handler is added once, however
@@ -284,7 +284,7 @@ public class PathSelection : MonoBehaviour
         return y + newHeight;
     }
 
-    private string GetTextFromInt(int score)//checked
+    private string GetTextFromInt(int score)
     {
         string mScore = string.Empty + score;
         if (mScore.Length <= 3)
