@@ -82,21 +82,21 @@ public class GamePauseHandler : MonoBehaviour {
 	/// </summary>
 	public void HandleGamePauseEvents(int aEventKey) {
 		switch (aEventKey) {
-		case 1:
+		case (int)EGamePauseEvents.EAdsClicked:
 			GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().OpenUrlOnClick();
 			break;
-		case 2:
+		case (int)EGamePauseEvents.EBackKeyClicked:
 			GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().reloadTexture();
 			_mHandleGameEvent(EGamePauseEvents.EBackKeyClicked);
 			_mHandleGameEvent = null;
 			break;
-		case 3:
+		case (int)EGamePauseEvents.EResume:
 			GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().reloadTexture();
 			mGamePauseOject.SetActive(false);
 			_mHandleGameEvent(EGamePauseEvents.EResume);
 			_mHandleGameEvent = null;
 			break;
-		case 4:
+		case (int)EGamePauseEvents.EPlayAgain:
 			GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().reloadTexture();
 			mGamePauseOject.SetActive(false);
 			_mHandleGameEvent(EGamePauseEvents.EPlayAgain);

@@ -69,7 +69,7 @@ public class LanguageSelectionDlg : MonoBehaviour {
 		{
 			// LangIndex is stored 1-based while the button array is 0-based, hence the -1. It
 			// defaults to 1, which is English.
-			if(i==PlayerPrefs.GetInt("LangIndex",1)-1)
+			if(i==PlayerPrefs.GetInt("LangIndex",LanguageLoader.ENGLISH)-1)
 			{
 				lButton[i].GetComponentInChildren<Text>().color=Color.blue;
 			}else
