@@ -47,7 +47,7 @@ public class AboutHelpCanvas : MonoBehaviour {
 		}
 		GameObject helpDialog = GameObject.Find ("AboutHelpCanvas");
 		Image helpImageTemporary = helpDialog.GetComponent<Image> ();
-		Texture2D helpTexture = (Texture2D)Resources.Load("Mainmenu/about",typeof(Texture2D)) as Texture2D;
+		Texture2D helpTexture = Resources.Load("Mainmenu/about",typeof(Texture2D)) as Texture2D;
 		helpImageTemporary.sprite = Sprite.Create(helpTexture,new Rect(0, 0, helpTexture.width,helpTexture.height),new Vector2(0.5f,0.5f));
 		if(mButton == null){
 			mButton=mCurrentGameObject.GetComponentInChildren<Button>();
@@ -66,7 +66,7 @@ public class AboutHelpCanvas : MonoBehaviour {
 		}
 		GameObject helpDialog = GameObject.Find ("AboutHelpCanvas");
 		Image helpImageTemporary = helpDialog.GetComponent<Image> ();
-		Texture2D helpTexture = (Texture2D)Resources.Load("Mainmenu/help",typeof(Texture2D)) as Texture2D;
+		Texture2D helpTexture = Resources.Load("Mainmenu/help",typeof(Texture2D)) as Texture2D;
 		helpImageTemporary.sprite = Sprite.Create(helpTexture,new Rect(0, 0, helpTexture.width,helpTexture.height),new Vector2(0.5f,0.5f));
 		if(mButton == null){
 			mButton=mCurrentGameObject.GetComponentInChildren<Button>();

@@ -60,7 +60,7 @@ public class GamePauseHandler : MonoBehaviour {
 		// If the loader has no texture yet, the bundled promo image is shown. Each call adds
 		// another TextureLoaded subscription.
 		if(temp2dTexture == null ){
-			temp2dTexture=(Texture2D) Resources.Load("ElnonorAdsDialog/promo3",typeof(Texture2D)) as Texture2D;
+			temp2dTexture=Resources.Load("ElnonorAdsDialog/promo3",typeof(Texture2D)) as Texture2D;
 		}
 		mGameLogoImageHandle.sprite = Sprite.Create(temp2dTexture,new Rect(0, 0, temp2dTexture.width,temp2dTexture.height),new Vector2(0.5f,0.5f));
 		tempLoader.mTextureLoadEvent+=TextureLoaded;

@@ -579,7 +579,7 @@ public class Mainmenu : MonoBehaviour
     {
         // Linear scale from an 800 px-wide layout: on a 1600 px screen the factor is 100, so
         // ScaleX(366) gives 732.
-        float autoScaleFactor = ((((float)Screen.width) - 800f) / 800f) * 100f;
+        float autoScaleFactor = ((Screen.width - 800f) / 800f) * 100f;
         float newWidth = (x * autoScaleFactor) / 100;
         return x + newWidth;
     }
@@ -588,7 +588,7 @@ public class Mainmenu : MonoBehaviour
     {
         // Same scheme against a 480 px height: on 720 px the factor is 50, so ScaleY(140) gives
         // 210.
-        float autoScaleFactor = ((((float)Screen.height) - 480f) / 480f) * 100f;
+        float autoScaleFactor = ((Screen.height - 480f) / 480f) * 100f;
         float newHeight = (y * autoScaleFactor) / 100;
         return y + newHeight;
     }

@@ -272,14 +272,14 @@ public class PathSelection : MonoBehaviour
 
     private float ScaleX(float x)
     {
-        float autoScaleFactor = ((((float)Screen.width) - 800f) / 800f) * 100f;
+        float autoScaleFactor = ((Screen.width - 800f) / 800f) * 100f;
         float newWidth = (x * autoScaleFactor) / 100;
         return x + newWidth;
     }
 
     private float ScaleY(float y)
     {
-        float autoScaleFactor = ((((float)Screen.height) - 480f) / 480f) * 100f;
+        float autoScaleFactor = ((Screen.height - 480f) / 480f) * 100f;
         float newHeight = (y * autoScaleFactor) / 100;
         return y + newHeight;
     }

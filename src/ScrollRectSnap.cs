@@ -230,7 +230,7 @@ public class ScrollRectSnap : MonoBehaviour {
 
 	//multi scale
 	public float ScaleX(float x){
-		float scalePercent = ((Screen.width - 800) /(float) 800) * 100;
+		float scalePercent = ((Screen.width - 800) / 800f) * 100;
 
 		float percentOfvalueX = (x*scalePercent) / 100.0f;
 
@@ -240,7 +240,7 @@ public class ScrollRectSnap : MonoBehaviour {
 	/// Same for height against 480; on a 960-high screen 30 becomes 60.
 	/// </summary>
 	public float ScaleY(float y){
-		float scalePercent = ((Screen.height - 480) /(float) 480) * 100;
+		float scalePercent = ((Screen.height - 480) / 480f) * 100;
 
 		float percentOfvalueY = (y*scalePercent) / 100.0f;
 

@@ -75,7 +75,7 @@ public class Slection : MonoBehaviour
 		// anyway.
 		_Coins = PlayerPrefs.GetInt("TotalCoins");
 		mBuyPopUP = new BuyPopUP();
-		_BannerAddImp = GetComponent<BannerAddImp> () as BannerAddImp;
+		_BannerAddImp = GetComponent<BannerAddImp> ();
 		ELNONOR_PromotionHandler.CheckUnlockStatus ();
 		checkActiviation ();
 		CheckUnLockActivation ();
@@ -389,7 +389,7 @@ public class Slection : MonoBehaviour
 	{
 		// Every drawing branch shows the top banner and repositions the banner ad on each GUI
 		// call; SelectCar hides them again before leaving the scene.
-		if ((int) GameModel._GameScene != (int) GameModel.GameScene.InGame)
+		if (GameModel._GameScene != GameModel.GameScene.InGame)
 		{ if (!mBuyPopUP.mBuyPopUpShow) 
 		{
 				if(!_RateUsPopup.IsRateUsShow)
