@@ -126,8 +126,6 @@ public class AlertHandlerPlugin : MonoBehaviour {
             foreach (string strValue in theStringArrayy) {
                 arrayList.Add(strValue);
 			}
-        } else {
-
         }
         if (androidJavaClassUnitys != null) {
             androidJavaClassUnitys.Dispose();
@@ -199,8 +197,6 @@ public class AlertHandlerPlugin : MonoBehaviour {
             foreach (string strValue in theStringArrayy) {
                 arrayList.Add(strValue);
 			}
-        } else {
-
         }
         if (androidJavaClassUnitys != null) {
             androidJavaClassUnitys.Dispose();
@@ -218,11 +214,10 @@ public class AlertHandlerPlugin : MonoBehaviour {
         AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
 
         if (currentActivity != null) {
-            int flags = new AndroidJavaClass("android.content.pm.PackageManager").GetStatic<int>("GET_META_DATA");
             AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
             int GET_ACTIVITIES = new AndroidJavaClass("android.content.pm.PackageManager").GetStatic<int>("GET_ACTIVITIES");
             try {
-                AndroidJavaObject intent = packageManager.Call<AndroidJavaObject>("getPackageInfo", aPackageName, GET_ACTIVITIES);
+                packageManager.Call<AndroidJavaObject>("getPackageInfo", aPackageName, GET_ACTIVITIES);
                 return true;
             }
             catch {
@@ -272,7 +267,7 @@ public class AlertHandlerPlugin : MonoBehaviour {
     /// </summary>
     public string GetPackageName() {
         string apkName = "Not Set";
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer"); ;
+        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
         if (currentActivity != null) {
             try {

@@ -456,8 +456,7 @@ public class ELNONOR_PromotionHandler : MonoBehaviour {
 				}
 			
 			if (ElnonorUtilityAndroid.IsPackageInstalled(mFilterPackage) && !PlayerPrefs.GetString(PACKAGE_SAVED_INFO, string.Empty).Contains(mFilterPackage)) {
-				string t = mFilterPackage;
-				if (t != ElnonorUtilityAndroid.GetPackageName()) {
+				if (mFilterPackage != ElnonorUtilityAndroid.GetPackageName()) {
 					PlayerPrefs.SetInt(FILE_ACTIVE_PREFEB, 1);	
 					PlayerPrefs.SetInt ("IsPackageInstalled", 1);
 				}

@@ -39,8 +39,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 	void Start () {
 		mElnonorExitHandler = this;
         // Set while the dialog is still active, as Find skips it once hidden.
-        GameObject obj1 = GameObject.Find("startExitDlgImage");
-        Image img = obj1.GetComponent<Image>();
+        Image img = GameObject.Find("startExitDlgImage").GetComponent<Image>();
         
         // The image matches the mode: "sound" for the start dialog, "exit" once the start dialog
         // has been answered.
@@ -115,10 +114,8 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 	/// </summary>
 	private void loadTexture(){
 
-		GameObject obj=GameObject.FindGameObjectWithTag("elnonor_ads_image_tag");
-        Image img = obj.GetComponent<Image>();
-		GameObject obj1=GameObject.FindGameObjectWithTag("textureloadertag");
-		mTextureLoader =obj1.GetComponent<TextureLoader>();
+        Image img = GameObject.FindGameObjectWithTag("elnonor_ads_image_tag").GetComponent<Image>();
+		mTextureLoader =GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>();
         Texture2D textOrig= mTextureLoader.GetElnonorAdvertisemetTexture();
         if (textOrig == null)
         {
@@ -141,8 +138,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 		if(mStartExitEventHandler!=null)
 			mStartExitEventHandler(EStartExitDialogEvents.EDialogStarted);	
 
-		GameObject obj1 = GameObject.Find ("startExitDlgImage");
-        Image img= obj1.GetComponent<Image>();
+        Image img= GameObject.Find ("startExitDlgImage").GetComponent<Image>();
         Texture2D tx = Resources.Load("ElnonorLandscape/exit", typeof(Texture2D)) as Texture2D;
         img.sprite= Sprite.Create(tx, new Rect(0, 0, tx.width, tx.height), new Vector2(0.5f, 0.5f)); 
 
@@ -151,13 +147,8 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 	
 	public void TextureLoaded(Texture2D aTexture)
 	{
-		GameObject obj1=GameObject.FindGameObjectWithTag("elnonor_ads_image_tag");
-
-        GameObject obj = GameObject.FindGameObjectWithTag("elnonor_ads_image_tag");
-
-
-        Image img1 = obj.GetComponent<Image>();
-        img1.sprite = Sprite.Create(aTexture, new Rect(0, 0, aTexture.width, aTexture.height), new Vector2(0.5f, 0.5f));
+        Image img = GameObject.FindGameObjectWithTag("elnonor_ads_image_tag").GetComponent<Image>();
+        img.sprite = Sprite.Create(aTexture, new Rect(0, 0, aTexture.width, aTexture.height), new Vector2(0.5f, 0.5f));
 	}
 	
 	
@@ -196,8 +187,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 				
 				if(mStartExitEventHandler!=null)
 					mStartExitEventHandler(EStartExitDialogEvents.EDialogExit);	
-				GameObject obj=GameObject.FindGameObjectWithTag("textureloadertag");
-				obj.GetComponent<TextureLoader>().OpenUrlOnClick();
+				GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().OpenUrlOnClick();
 				break;	
 				
 			case 2:
@@ -206,8 +196,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 				if(mStartExitEventHandler!=null)
 					mStartExitEventHandler(EStartExitDialogEvents.ESoundYes);	
 				
-				GameObject obj1=GameObject.FindGameObjectWithTag("textureloadertag");
-				obj1.GetComponent<TextureLoader>().reloadTexture();
+				GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().reloadTexture();
 				break;	
 				
 			case 3:
@@ -216,8 +205,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 				if(mStartExitEventHandler!=null)
 					mStartExitEventHandler(EStartExitDialogEvents.ESoundNo);	
 				
-				GameObject obj2=GameObject.FindGameObjectWithTag("textureloadertag");
-				obj2.GetComponent<TextureLoader>().reloadTexture();
+				GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().reloadTexture();
 				
 				break;	
 				
@@ -235,8 +223,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 					mStartExitEventHandler(EStartExitDialogEvents.EDialogExit);
 				
 				
-				GameObject obj=GameObject.FindGameObjectWithTag("textureloadertag");
-				obj.GetComponent<TextureLoader>().OpenUrlOnClick();
+				GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().OpenUrlOnClick();
 				break;	
 			case 2:
 				mEntryExitDialog.SetActive(false);
@@ -244,8 +231,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 				if(mStartExitEventHandler!=null)
 					mStartExitEventHandler(EStartExitDialogEvents.EAppExit);
 				
-				GameObject obj1=GameObject.FindGameObjectWithTag("textureloadertag");
-				obj1.GetComponent<TextureLoader>().reloadTexture();
+				GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().reloadTexture();
 				break;	
 			case 3:
 			
@@ -254,8 +240,7 @@ public class ElnonorStartExitDlgHandler : MonoBehaviour {
 				if(mStartExitEventHandler!=null)
 					mStartExitEventHandler(EStartExitDialogEvents.EAppNotExit);
 				
-				GameObject obj2=GameObject.FindGameObjectWithTag("textureloadertag");
-				obj2.GetComponent<TextureLoader>().reloadTexture();
+				GameObject.FindGameObjectWithTag("textureloadertag").GetComponent<TextureLoader>().reloadTexture();
 				
 				break;	
 			}

@@ -37,13 +37,12 @@ public class ElnonorUtilityAndroid {
 		AndroidJavaObject x = GetUnityActivity() ;	
 		if(x != null)
 		{
-			int GET_META_DATA = new AndroidJavaClass("android.content.pm.PackageManager").GetStatic<int>("GET_META_DATA");
 			AndroidJavaObject packageManager = x.Call<AndroidJavaObject>("getPackageManager");
 			int GET_ACTIVITIES = new AndroidJavaClass("android.content.pm.PackageManager").GetStatic<int>("GET_ACTIVITIES");
 			try {
 				// getPackageInfo throws when the package is absent, so reaching the return means
 				// it is installed.
-				AndroidJavaObject realInfo=packageManager.Call<AndroidJavaObject>("getPackageInfo", aPackageName, GET_ACTIVITIES);
+				packageManager.Call<AndroidJavaObject>("getPackageInfo", aPackageName, GET_ACTIVITIES);
 				return true;
 			} catch {
 				return false;

@@ -319,7 +319,7 @@ public class GameOver : MonoBehaviour
             // Time.time makes each request URL different.
             String url = _FlagPageUrl + RemoveSpace(_GlobalCountry) + "&count=" + Time.time;
             WWW www = new WWW(url.Trim());
-            Coroutine mCoroutine = StartCoroutine(WaitForRequestFlagLink(www));
+            StartCoroutine(WaitForRequestFlagLink(www));
         }
     }
     private String RemoveSpace(String str)
@@ -327,7 +327,6 @@ public class GameOver : MonoBehaviour
         // '#' and spaces become '_', the same encoding the leaderboard reply uses, which the
         // parser turns back into spaces.
         String result = str.Replace('#', '_');
-        result = result.Replace('#', '_');
         result = result.Replace(' ', '_');
         return result;
 
@@ -463,7 +462,7 @@ public class GameOver : MonoBehaviour
         // "canada" becomes "Canada". Only the first character changes.
         if (!string.IsNullOrEmpty(input))
         {
-            string firstWord = input.Substring(0, 1).ToString().ToUpper() + input.Substring(1, input.Length - 1);
+            string firstWord = input.Substring(0, 1).ToUpper() + input.Substring(1, input.Length - 1);
             return firstWord;
         }else{
             return "Not Found";

@@ -64,7 +64,7 @@ public class LanguageSelectionDlg : MonoBehaviour {
 		
 		mLanguageSelectionDlg.SetActive (true);
 
-		Button[] lButton=(GameObject.Find("LanguagePanelContent").GetComponentsInChildren<Button>());
+		Button[] lButton=GameObject.Find("LanguagePanelContent").GetComponentsInChildren<Button>();
 		for(int i=0;i<lButton.Length;i++)
 		{
 			// LangIndex is stored 1-based while the button array is 0-based, hence the -1. It
@@ -134,12 +134,10 @@ public class LanguageSelectionDlg : MonoBehaviour {
 		// anything.
 		case 98:	////cancel
 			return;
-			break;
 		case 99:	////exit
 			return;
 		case 100:
 			return;
-			break;
 			
 			
 		}

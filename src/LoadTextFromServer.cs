@@ -45,8 +45,6 @@ public class LoadTextFromServer {
         // check for errors
         if (www.error == null)
         {
-            String tExceptionData = www.text;
-
             // On success both events receive the text, and each is cleared so it fires only once.
             if (_mTextLoaderEvent != null)
             {

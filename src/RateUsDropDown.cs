@@ -59,8 +59,6 @@ public class RateUsDropDown : MonoBehaviour {
         // Centres the row. With icon widths summing to W, the row spans W + 4*6, and the first
         // icon starts at (Screen.width - that)/2.
         float posX = (Screen.width - width)/2.0f;
-        int col = 0;
-        float temp = posX;
         for(int i=0;i<_mSmileyArray.Length;i++)
         {
             _mSmileyArray[i].X = posX;

@@ -43,7 +43,6 @@ public class RateUsHandler : MonoBehaviour
             mRateUsHandler = GameObject.Find("RateUsCanvas");
         }
         mRateUsHandler.SetActive(false);
-        mRateUsHandler.SetActive(false);
     }
 
     public void showRateUsDialog()

@@ -99,10 +99,9 @@ public class ScoreModuleHandler : MonoBehaviour
         try
         {
             UnityEngine.UI.Image flag = GameObject.Find("ScoreBoardPlayer" + mCounterForFlag).GetComponentsInChildren<UnityEngine.UI.Image>()[1];
-            Texture2D Image1 = aTexture;
-            if (Image1 != null)
+            if (aTexture != null)
             {
-                flag.sprite = Sprite.Create(Image1, new Rect(0, 0, Image1.width, Image1.height), new Vector2(0.5f, 0.5f)); ;
+                flag.sprite = Sprite.Create(aTexture, new Rect(0, 0, aTexture.width, aTexture.height), new Vector2(0.5f, 0.5f));
             }
             mCounterForFlag++;
             if (mCounterForFlag <= 10)
@@ -158,14 +157,14 @@ public class ScoreModuleHandler : MonoBehaviour
 
     private string RemoveSpaceAndOtherSymbol(string str)
     {
-        return str = str.Replace('_', ' ');
+        return str.Replace('_', ' ');
     }
 
     private string FirstCharToUpper(string input)
     {
         if (!string.IsNullOrEmpty(input))
         {
-            return input.Substring(0, 1).ToString().ToUpper() + input.Substring(1, input.Length - 1);
+            return input.Substring(0, 1).ToUpper() + input.Substring(1, input.Length - 1);
         }
         return "Not Found";
     }

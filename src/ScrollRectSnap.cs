@@ -73,14 +73,14 @@ public class ScrollRectSnap : MonoBehaviour {
 				FreeUnlock1.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock1.GetComponent<RectTransform> ().transform.position.x, SelectedPos, FreeUnlock1.GetComponent<RectTransform> ().transform.position.z);
 			} else {
 				FreeUnlock1.GetComponent<RectTransform>().localScale = new Vector3(1.3f,1.0f,1f);
-				FreeUnlock1.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock1.GetComponent<RectTransform> ().transform.position.x, NonSelectPos, FreeUnlock1.GetComponent<RectTransform> ().transform.position.z);;
+				FreeUnlock1.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock1.GetComponent<RectTransform> ().transform.position.x, NonSelectPos, FreeUnlock1.GetComponent<RectTransform> ().transform.position.z);
 			}
 			if (GameModel.minButtonNum == 4 || GameModel.minButtonNum == 6) {
 				FreeUnlock2.GetComponent<RectTransform>().localScale = new Vector3(1.66f,1.33f,1f);
 				FreeUnlock2.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock2.GetComponent<RectTransform> ().transform.position.x, SelectedPos, FreeUnlock2.GetComponent<RectTransform> ().transform.position.z);
 			} else {
 				FreeUnlock2.GetComponent<RectTransform>().localScale = new Vector3(1.3f,1.0f,1f);
-				FreeUnlock2.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock2.GetComponent<RectTransform> ().transform.position.x, NonSelectPos, FreeUnlock2.GetComponent<RectTransform> ().transform.position.z);;
+				FreeUnlock2.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock2.GetComponent<RectTransform> ().transform.position.x, NonSelectPos, FreeUnlock2.GetComponent<RectTransform> ().transform.position.z);
 			}
 		}
 
@@ -185,14 +185,14 @@ public class ScrollRectSnap : MonoBehaviour {
 						FreeUnlock1.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock1.GetComponent<RectTransform> ().transform.position.x, SelectedPos, FreeUnlock1.GetComponent<RectTransform> ().transform.position.z);
 					} else {
 						FreeUnlock1.GetComponent<RectTransform>().localScale = new Vector3(1.3f,1.0f,1f);
-						FreeUnlock1.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock1.GetComponent<RectTransform> ().transform.position.x, NonSelectPos, FreeUnlock1.GetComponent<RectTransform> ().transform.position.z);;
+						FreeUnlock1.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock1.GetComponent<RectTransform> ().transform.position.x, NonSelectPos, FreeUnlock1.GetComponent<RectTransform> ().transform.position.z);
 					}
 					if (GameModel.minButtonNum == 4 || GameModel.minButtonNum == 6) {
 						FreeUnlock2.GetComponent<RectTransform>().localScale = new Vector3(1.66f,1.33f,1f);
 						FreeUnlock2.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock2.GetComponent<RectTransform> ().transform.position.x, SelectedPos, FreeUnlock2.GetComponent<RectTransform> ().transform.position.z);
 					} else {
 						FreeUnlock2.GetComponent<RectTransform>().localScale = new Vector3(1.3f,1.0f,1f);
-						FreeUnlock2.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock2.GetComponent<RectTransform> ().transform.position.x, NonSelectPos, FreeUnlock2.GetComponent<RectTransform> ().transform.position.z);;
+						FreeUnlock2.GetComponent<RectTransform> ().transform.position = new Vector3 (FreeUnlock2.GetComponent<RectTransform> ().transform.position.x, NonSelectPos, FreeUnlock2.GetComponent<RectTransform> ().transform.position.z);
 					}
 				}
 

@@ -118,7 +118,7 @@ public class SubmitScoreHandler : MonoBehaviour
 		while (!mIsShowingCountryDlg) {
 			yield return new WaitForSeconds (0.5f);
 		}
-        if (!mSelectedCountry.Contains("nothing") && !mSelectedCountry.Contains("nothing"))
+        if (!mSelectedCountry.Contains("nothing"))
         {
             GameObject.Find("CountryNameField").GetComponent<InputField>().text = mSelectedCountry; 
         }
@@ -142,9 +142,8 @@ public class SubmitScoreHandler : MonoBehaviour
             {
                 string name = mPlayerName.Replace(' ', '_');
                 string country = mCountryName.Replace(' ', '_');
-                int score = mScore;
-                AlertHandlerPlugin.GetInstance().showProgressBarDialog(("Submitting score. Please wait..."));
-                string url = "http://www.game-services.example/score/TopTenScore.aspx?mode=1&ecount=10&order=desc&Gamecode=" + mGameCode + "&Name=" + name + "&Country=" + country + "&Score=" + score + "&junk=" + Time.fixedTime;
+                AlertHandlerPlugin.GetInstance().showProgressBarDialog("Submitting score. Please wait...");
+                string url = "http://www.game-services.example/score/TopTenScore.aspx?mode=1&ecount=10&order=desc&Gamecode=" + mGameCode + "&Name=" + name + "&Country=" + country + "&Score=" + mScore + "&junk=" + Time.fixedTime;
                 WWW www = new WWW(url);
                 StartCoroutine(WaitForRequest(www));
             }
@@ -272,14 +271,14 @@ public class SubmitScoreHandler : MonoBehaviour
     private string RemoveSpaceAndOtherSymbol(string str)
     {
         str = str.Replace('#', ' ');
-        return str = str.Replace('_', ' ');
+        return str.Replace('_', ' ');
     }
 
     private string FirstCharToUpper(string input)
     {
         if (!string.IsNullOrEmpty(input))
         {
-            return input.Substring(0, 1).ToString().ToUpper() + input.Substring(1, input.Length - 1);
+            return input.Substring(0, 1).ToUpper() + input.Substring(1, input.Length - 1);
         }
         return "Not Found";
     }

@@ -53,7 +53,6 @@ public class TextureLoader : MonoBehaviour {
             if (!mIsExecuteComplete)
             {
                 mClickUrl = new System.Collections.ArrayList();
-                mClickUrl.Clear();
                 for (int i = 0; i < aValueArray.Count; i++)
                 {
                     if (!IsPackageInstalled((string)aValueArray[i]))

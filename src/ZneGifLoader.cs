@@ -139,10 +139,10 @@ public class ZneGifLoader : MonoBehaviour
                         tempContentObj.mClickUrl = (string)aValueArray[i];
                         break;
                     case "FrameTime1":
-                        tempContentObj.mFrame1Duration = GetFloat((string)aValueArray[i], 0.5f); ;
+                        tempContentObj.mFrame1Duration = GetFloat((string)aValueArray[i], 0.5f);
                         break;
                     case "FrameTime2":
-                        tempContentObj.mFrame2Duration = GetFloat((string)aValueArray[i], 0.5f); ;
+                        tempContentObj.mFrame2Duration = GetFloat((string)aValueArray[i], 0.5f);
                         if (!ElnonorUtilityAndroid.IsPackageInstalled(tempContentObj.mClickUrl))
                         {
                             tempContentList.Add(tempContentObj);

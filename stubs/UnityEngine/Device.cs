@@ -88,7 +88,6 @@ namespace UnityEngine.Android
 	public class PackageManager
 	{
 		public const int GET_ACTIVITIES = 1;
-		public const int GET_META_DATA = 128;
 
 		public PackageInfo getPackageInfo(string packageName, int flags)
 		{
