@@ -67,31 +67,31 @@ public class AlertHandlerPlugin : MonoBehaviour {
     }
 
     public ArrayList GetArrayList1() {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        return arrayObject.Call<ArrayList>("GetArrayList");
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        return utilityHandler.Call<ArrayList>("GetArrayList");
     }
 
     public string getApplicationVersionCode() {
         AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        return arrayObject.CallStatic<string>("getApplicationVersion", currentActivity);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        return utilityHandler.CallStatic<string>("getApplicationVersion", currentActivity);
     }
 
 
     public void showInterface() {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.CallStatic("testInterface", jo, new DateCallback());
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.CallStatic("testInterface", jo, new HttpTextReaderCallback());
     }
 
     public void showInterface1() {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.Call("testInterface1", jo, new arraycallback1());
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.Call("testInterface1", jo, new arraycallback1());
     }
 
     public void sendEmail() {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.CallStatic("sendEmail", jo);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.CallStatic("sendEmail", jo);
     }
 
 
@@ -106,8 +106,8 @@ public class AlertHandlerPlugin : MonoBehaviour {
             jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 
-            AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-            arrayObject.CallStatic("SetInstance", jo);
+            AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+            utilityHandler.CallStatic("SetInstance", jo);
         }
         return mSingltonInstance;
     }
@@ -115,22 +115,22 @@ public class AlertHandlerPlugin : MonoBehaviour {
 
     public ArrayList GetArray() {
         ArrayList arrayList = new ArrayList();
-        AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaClass utilityHandlerClass = new AndroidJavaClass("com.outsource.alerthandler.UtilityHandler");
 
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        AndroidJavaObject androidJavaClassUnitys = arrayObject.Call<AndroidJavaObject>("GetData1");
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaObject javaArray = utilityHandler.Call<AndroidJavaObject>("GetData1");
 
         // A null native result, or a zero raw JNI reference, gives an empty list.
-        if (androidJavaClassUnitys != null && androidJavaClassUnitys.GetRawObject() != IntPtr.Zero) {
-            string[] theStringArrayy = AndroidJNIHelper.ConvertFromJNIArray<string[]>(androidJavaClassUnitys.GetRawObject());
-            foreach (string strValue in theStringArrayy) {
+        if (javaArray != null && javaArray.GetRawObject() != IntPtr.Zero) {
+            string[] stringArray = AndroidJNIHelper.ConvertFromJNIArray<string[]>(javaArray.GetRawObject());
+            foreach (string strValue in stringArray) {
                 arrayList.Add(strValue);
 			}
         }
-        if (androidJavaClassUnitys != null) {
-            androidJavaClassUnitys.Dispose();
+        if (javaArray != null) {
+            javaArray.Dispose();
         }
-        androidJavaClass.Dispose();
+        utilityHandlerClass.Dispose();
         return arrayList;
     }
 
@@ -144,28 +144,28 @@ public class AlertHandlerPlugin : MonoBehaviour {
     }
 
     private void runOnUiThread() {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.Call("OpenUrl", jo, mClickUrl);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.Call("OpenUrl", jo, mClickUrl);
     }
 
     public void showMsg(string aMsg) {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.Call("ShowMsg", jo, aMsg);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.Call("ShowMsg", jo, aMsg);
     }
 
     public void showMsg(string aMsg, int aTimeInSec) {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.Call("ShowMsg", jo, aMsg, aTimeInSec);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.Call("ShowMsg", jo, aMsg, aTimeInSec);
     }
 
     public void showMsgInLoop(string aMsg) {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.Call("ShowMsgInLoop", jo, aMsg);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.Call("ShowMsgInLoop", jo, aMsg);
     }
 
     public bool IsConnected() {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        return arrayObject.Call<bool>("IsConnected", jo);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        return utilityHandler.Call<bool>("IsConnected", jo);
     }
 
     /// <summary>
@@ -185,23 +185,23 @@ public class AlertHandlerPlugin : MonoBehaviour {
 
     public ArrayList GetShuffledArray(int aTotalElements) {
         ArrayList arrayList = new ArrayList();
-        AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaClass utilityHandlerClass = new AndroidJavaClass("com.outsource.alerthandler.UtilityHandler");
 
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        AndroidJavaObject androidJavaClassUnitys = arrayObject.Call<AndroidJavaObject>("GetshuffledArray", aTotalElements);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaObject javaArray = utilityHandler.Call<AndroidJavaObject>("GetshuffledArray", aTotalElements);
 
 
         // Same null-reference guard as GetArray: a null native result yields an empty list.
-        if (androidJavaClassUnitys != null && androidJavaClassUnitys.GetRawObject() != IntPtr.Zero) {
-            string[] theStringArrayy = AndroidJNIHelper.ConvertFromJNIArray<string[]>(androidJavaClassUnitys.GetRawObject());
-            foreach (string strValue in theStringArrayy) {
+        if (javaArray != null && javaArray.GetRawObject() != IntPtr.Zero) {
+            string[] stringArray = AndroidJNIHelper.ConvertFromJNIArray<string[]>(javaArray.GetRawObject());
+            foreach (string strValue in stringArray) {
                 arrayList.Add(strValue);
 			}
         }
-        if (androidJavaClassUnitys != null) {
-            androidJavaClassUnitys.Dispose();
+        if (javaArray != null) {
+            javaArray.Dispose();
         }
-        androidJavaClass.Dispose();
+        utilityHandlerClass.Dispose();
         return arrayList;
     }
 
@@ -281,22 +281,22 @@ public class AlertHandlerPlugin : MonoBehaviour {
     }
 
     public void showProgressBarDialog(string aMsg) {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.Call("showProgressBarDialog", jo, aMsg);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.Call("showProgressBarDialog", jo, aMsg);
     }
 
     public void cancelProgressBar() {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.Call("cancelProgressBar", jo);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.Call("cancelProgressBar", jo);
     }
 
     public void showAlertDialog(string aButtonTitle, string aTitle, string aMsg) {
-        AndroidJavaObject arrayObject = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-        arrayObject.Call("showAlertDialog", jo, aButtonTitle, aTitle, aMsg);
+        AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+        utilityHandler.Call("showAlertDialog", jo, aButtonTitle, aTitle, aMsg);
     }
 
-    private class DateCallback : AndroidJavaProxy {
-        public DateCallback() : base("com.outsource.alerthandler.IHttpTextReaderCallback") {}
+    private class HttpTextReaderCallback : AndroidJavaProxy {
+        public HttpTextReaderCallback() : base("com.outsource.alerthandler.IHttpTextReaderCallback") {}
 
         public void dataReceived(String aData){
         }

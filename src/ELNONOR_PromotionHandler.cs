@@ -98,10 +98,10 @@ public class ELNONOR_PromotionHandler : MonoBehaviour {
 	void Start () {
 		Screen.orientation = ScreenOrientation.Portrait;
 		System.Threading.Thread.Sleep(100);
-    	AndroidJavaObject TelephonyManager = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
+    	AndroidJavaObject telephonyManager = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
         // Network country ISO can be empty when there is no cellular network; it is sent to the
         // server unchanged.
-        CountryCode = TelephonyManager.Call<string>("getNetworkCountryIso");
+        CountryCode = telephonyManager.Call<string>("getNetworkCountryIso");
 		
 		
     	mTextureLabel = Resources.Load("UcloackModule/lable") as Texture2D;

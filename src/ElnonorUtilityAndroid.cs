@@ -34,10 +34,10 @@ public class ElnonorUtilityAndroid {
 	 * Use to check application is installed or not
 	 */
 	public static bool IsPackageInstalled(string aPackageName) {
-		AndroidJavaObject x = GetUnityActivity() ;	
-		if(x != null)
+		AndroidJavaObject currentActivity = GetUnityActivity() ;	
+		if(currentActivity != null)
 		{
-			AndroidJavaObject packageManager = x.Call<AndroidJavaObject>("getPackageManager");
+			AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 			int GET_ACTIVITIES = new AndroidJavaClass("android.content.pm.PackageManager").GetStatic<int>("GET_ACTIVITIES");
 			try {
 				// getPackageInfo throws when the package is absent, so reaching the return means
@@ -55,12 +55,12 @@ public class ElnonorUtilityAndroid {
 	public static string GetPackageName() {
 		// Returned unchanged when no activity is available or the call fails.
 		string rVal = "Not Set" ;
-		AndroidJavaObject x = GetUnityActivity() ;
-		if(x != null)
+		AndroidJavaObject currentActivity = GetUnityActivity() ;
+		if(currentActivity != null)
 		{
 			try
 			{
-				rVal = x.Call<string>("getPackageName") ;
+				rVal = currentActivity.Call<string>("getPackageName") ;
 			}catch(AndroidJavaException e)
 			{
 				Debug.Log("AndroidJavaException : " + e.Message);

@@ -30,8 +30,8 @@ public class LoadImageFromServer {
             mSizeOfImage = aDimentionOfImage;
             // Any exception while starting the request is ignored, and no callback is made in that
             // case.
-            WWW mTextureLoader = new WWW(aUrl);
-            aObject.StartCoroutine(DownloadStaticTexture(mTextureLoader));
+            WWW www = new WWW(aUrl);
+            aObject.StartCoroutine(DownloadStaticTexture(www));
         }catch(Exception e)
         {
             

@@ -22,8 +22,8 @@ public class LoadTextFromServer {
     public void StartTextLoading(String aUrl, MonoBehaviour aObject)
     {
         mMonoBehaviour = aObject;
-        WWW mTextureLoader = new WWW(aUrl);
-        aObject.StartCoroutine(WaitForRequest(mTextureLoader));
+        WWW www = new WWW(aUrl);
+        aObject.StartCoroutine(WaitForRequest(www));
 
     }
 	/// <summary>
@@ -34,8 +34,8 @@ public class LoadTextFromServer {
 	{
 		mGetFailureCallback = aGetFailureCallback;
 		mMonoBehaviour = aObject;
-		WWW mTextureLoader = new WWW(aUrl);
-		aObject.StartCoroutine(WaitForRequest(mTextureLoader));
+		WWW www = new WWW(aUrl);
+		aObject.StartCoroutine(WaitForRequest(www));
 		
 	}
     IEnumerator WaitForRequest(WWW www)

@@ -435,18 +435,18 @@ public class Mainmenu : MonoBehaviour
             case BUTTON_ID_SCORE:
                 STATE_OF_BACK_KEY = STATE_EXIT_FROM_SCORE;
                 // Subscribed once, however often the score button is pressed.
-                ScoreModuleHandler._ScoreModuleEvent -= StartExitDialogEventDelegate;
-                ScoreModuleHandler._ScoreModuleEvent += StartExitDialogEventDelegate;
+                ScoreModuleHandler._ScoreModuleEvent -= ScoreModuleEventHandler;
+                ScoreModuleHandler._ScoreModuleEvent += ScoreModuleEventHandler;
                 ScoreModuleHandler.GetInstance().showScoreScreen();
                 break;
             case BUTTON_ID_HELP:
-                AboutHelpCanvas.mAboutHelpCanvasEvent -= HandleAboutHelpCanvasDelgate;
-                AboutHelpCanvas.mAboutHelpCanvasEvent += HandleAboutHelpCanvasDelgate;
+                AboutHelpCanvas.mAboutHelpCanvasEvent -= AboutHelpCanvasEventHandler;
+                AboutHelpCanvas.mAboutHelpCanvasEvent += AboutHelpCanvasEventHandler;
                 AboutHelpCanvas.showHelpCanvas();
                 break;
             case BUTTON_ID_ABOUT:
-                AboutHelpCanvas.mAboutHelpCanvasEvent -= HandleAboutHelpCanvasDelgate;
-                AboutHelpCanvas.mAboutHelpCanvasEvent += HandleAboutHelpCanvasDelgate;
+                AboutHelpCanvas.mAboutHelpCanvasEvent -= AboutHelpCanvasEventHandler;
+                AboutHelpCanvas.mAboutHelpCanvasEvent += AboutHelpCanvasEventHandler;
                 AboutHelpCanvas.showAboutCanvas();
                 break;
             case BUTTON_ID_LIKE:
@@ -513,7 +513,7 @@ public class Mainmenu : MonoBehaviour
      This function handle the AboutHelpCanvasDelgate Event .
      <param>@aEvent</param>#
     */
-    public void HandleAboutHelpCanvasDelgate(AboutHelpCanvas.EAboutHelpCanvasEvents aEvent)
+    public void AboutHelpCanvasEventHandler(AboutHelpCanvas.EAboutHelpCanvasEvents aEvent)
     {
         switch (aEvent)
         {
@@ -603,7 +603,7 @@ public class Mainmenu : MonoBehaviour
         ElnonorStartExitDlgHandler.GetInstance().showExitAds();
     }
 
-    public void StartExitDialogEventDelegate(ScoreModuleHandler.EScoreModuleEventId aEventName)
+    public void ScoreModuleEventHandler(ScoreModuleHandler.EScoreModuleEventId aEventName)
     {
         switch (aEventName)
         {

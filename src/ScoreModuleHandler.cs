@@ -117,7 +117,7 @@ public class ScoreModuleHandler : MonoBehaviour
         }
     }
 
-    private string getstrring(string data, int number)
+    private string GetString(string data, int number)
     {
         return data + number;
     }

@@ -116,9 +116,9 @@ public class Slection : MonoBehaviour
 		{
 			_mTextureCarName[i] = Resources.Load ("Selection/carselection/name/"+(i+1)) as Texture2D;
 		}
-		IniTializeRect ();
+		InitializeRect ();
 	}
-	private void IniTializeRect ()
+	private void InitializeRect ()
 	{
 		float width = ScaleX (_mTextureCarNameBg.width);
 		float height = ScaleY (_mTextureCarNameBg.height);

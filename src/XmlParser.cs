@@ -35,15 +35,15 @@ using System.Collections;
         ArrayList tempArrayList = new ArrayList ();
  
         //create android class object and call method
-        AndroidJavaClass activityClass = new AndroidJavaClass ("com.outsource.alerthandler.UtilityHandler");
-		AndroidJavaObject UnityActivity = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
-        AndroidJavaObject x = UnityActivity.Call<AndroidJavaObject> ("getTagArray");
+        AndroidJavaClass utilityHandlerClass = new AndroidJavaClass ("com.outsource.alerthandler.UtilityHandler");
+		AndroidJavaObject utilityHandler = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaObject javaArray = utilityHandler.Call<AndroidJavaObject> ("getTagArray");
  
         //check valid value
-        if (x.GetRawObject ().ToInt32 () != 0) {
+        if (javaArray.GetRawObject ().ToInt32 () != 0) {
  
             //convert array of type string[]
-            string[] tempArray = AndroidJNIHelper.ConvertFromJNIArray<string[]> (x.GetRawObject ());
+            string[] tempArray = AndroidJNIHelper.ConvertFromJNIArray<string[]> (javaArray.GetRawObject ());
  
             //pupulate to fetch data
             foreach (string element in tempArray) {
@@ -53,11 +53,11 @@ using System.Collections;
         }
  
         //delete reference
-        x.Dispose ();
-        UnityActivity.Dispose ();
+        javaArray.Dispose ();
+        utilityHandler.Dispose ();
  
         //dispose context
-        activityClass.Dispose ();
+        utilityHandlerClass.Dispose ();
  
         //return array
         return tempArrayList;
@@ -70,15 +70,15 @@ using System.Collections;
         ArrayList tempArrayList = new ArrayList ();
  
         //create android class object and call method
-        AndroidJavaClass activityClass = new AndroidJavaClass ("com.outsource.alerthandler.UtilityHandler");
-		AndroidJavaObject UnityActivity = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
-        AndroidJavaObject x = UnityActivity.Call<AndroidJavaObject> ("getValueArray");
+        AndroidJavaClass utilityHandlerClass = new AndroidJavaClass ("com.outsource.alerthandler.UtilityHandler");
+		AndroidJavaObject utilityHandler = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaObject javaArray = utilityHandler.Call<AndroidJavaObject> ("getValueArray");
  
         //check valid value
-        if (x.GetRawObject ().ToInt32 () != 0) {
+        if (javaArray.GetRawObject ().ToInt32 () != 0) {
  
             //convert array of type string[]
-            string[] tempArray = AndroidJNIHelper.ConvertFromJNIArray<string[]> (x.GetRawObject ());
+            string[] tempArray = AndroidJNIHelper.ConvertFromJNIArray<string[]> (javaArray.GetRawObject ());
  
             //pupulate to fetch data
             foreach (string element in tempArray) {
@@ -88,11 +88,11 @@ using System.Collections;
         }
  
         //delete reference
-        x.Dispose ();
-        UnityActivity.Dispose ();
+        javaArray.Dispose ();
+        utilityHandler.Dispose ();
  
         //dispose context
-        activityClass.Dispose ();
+        utilityHandlerClass.Dispose ();
  
         //return array
         return tempArrayList;
@@ -107,8 +107,8 @@ using System.Collections;
             mInstance = new XmlParser();
             jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject UnityActivity = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-            UnityActivity.CallStatic("SetInstance",jo);
+            AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+            utilityHandler.CallStatic("SetInstance",jo);
         }
 
         return mInstance;
@@ -123,8 +123,8 @@ using System.Collections;
             mInstanceForLangTranslator = new XmlParser();
             jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-            AndroidJavaObject UnityActivity = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-            UnityActivity.CallStatic("SetInstance",jo);
+            AndroidJavaObject utilityHandler = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
+            utilityHandler.CallStatic("SetInstance",jo);
         }
  
         return mInstanceForLangTranslator;
@@ -139,9 +139,9 @@ using System.Collections;
     {
      
 	 
-        AndroidJavaObject UnityActivity = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaObject utilityHandler = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
         jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        UnityActivity.Call ("FetchXmlAndParse", aUrl, jo, new XMlParsingCallback (), false);
+        utilityHandler.Call ("FetchXmlAndParse", aUrl, jo, new XmlParsingCallback (), false);
        
     }
 
@@ -150,17 +150,17 @@ using System.Collections;
     /// </summary>
     public void startParsingFromData (string aData)
     {
-        AndroidJavaObject UnityActivity = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
+        AndroidJavaObject utilityHandler = new AndroidJavaObject ("com.outsource.alerthandler.UtilityHandler");
         jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		UnityActivity.Call ("FetchXmlAndParseFromString",aData, jo, new XMlParsingCallback1 (), false);
+		utilityHandler.Call ("FetchXmlAndParseFromString",aData, jo, new XmlLocalizationParsingCallback (), false);
        
     
 	}
 
-    private class XMlParsingCallback : AndroidJavaProxy
+    private class XmlParsingCallback : AndroidJavaProxy
     {
   
-        public XMlParsingCallback () : base ("com.outsource.alerthandler.IXmlParsingCompleted")
+        public XmlParsingCallback () : base ("com.outsource.alerthandler.IXmlParsingCompleted")
         {
 			
         }
@@ -177,10 +177,10 @@ using System.Collections;
 
         }
     }
-    private class XMlParsingCallback1 : AndroidJavaProxy
+    private class XmlLocalizationParsingCallback : AndroidJavaProxy
     {
   
-        public XMlParsingCallback1 () : base ("com.outsource.alerthandler.IXmlParsingCompleted")
+        public XmlLocalizationParsingCallback () : base ("com.outsource.alerthandler.IXmlParsingCompleted")
         {
 			
         }

@@ -83,17 +83,17 @@ public class ZneGifLoader : MonoBehaviour
 
         XmlParser.GetInstance().mParsingEvent += XmlParsingComplete;
         XmlParser.GetInstance().mParsingFailed += XmlParsingFailed;
-        string mLineNumber = string.Empty;
+        string countryCode = string.Empty;
         try
         {
             AndroidJavaObject tm = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity").Call<AndroidJavaObject>("getSystemService", "phone");
-            mLineNumber = tm.Call<string>("getNetworkCountryIso");
+            countryCode = tm.Call<string>("getNetworkCountryIso");
         }
         catch (System.Exception)
         {
         }
 
-        XmlParser.GetInstance().startParsing(ADS_XML_REQUEST_URL + "?ccode="+mLineNumber);
+        XmlParser.GetInstance().startParsing(ADS_XML_REQUEST_URL + "?ccode="+countryCode);
 
 
         mProgressBar[0] = Resources.Load("AdsPopupModule/progress1") as Texture2D;
